@@ -1,0 +1,47 @@
+// The host's part: what the Unity player does for this game. It starts the game, builds in code the
+// scenes that the game loads (the scene files are not here), steps frames and prints the game's log.
+// Usage: example <profile> [scene] [--data <folder for the profiles>]
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using game;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+
+var words = new List<string>(args);
+EngineHost.Reset();
+int data = words.IndexOf("--data");
+if (data >= 0)
+{
+    EngineHost.DataPath = words[data + 1];
+    words.RemoveRange(data, 2);
+}
+if (words.Count == 0)
+{
+    Console.WriteLine("Usage: example <profile> [scene] [--data <folder>]");
+    return 1;
+}
+string profile = words[0], target = words.Count > 1 ? words[1] : "MapScene";
+
+EngineHost.Scenes["MainMenu"] = () => new GameObject("EventSystem").AddComponent<EventSystem>();
+EngineHost.Scenes["LoadingScene"] = () => new GameObject("Loading").AddComponent<CLoadingSceneController>();
+EngineHost.Scenes[target] = () => new GameObject(target);
+SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine($"[frame {Time.frameCount}] scene loaded: {scene.name}");
+
+EngineHost.Start(typeof(Main).Assembly, "MainMenu");
+var profiles = GameController.Instance.GetProfileManager();
+Console.WriteLine($"profiles: {string.Join(", ", profiles.CommonGameData.ProfileNames)}; loaded: '{profiles.CurrentProfileName}'");
+if (profiles.CurrentProfileName != profile)
+{
+    bool known = profiles.CommonGameData.ProfileNames.Contains(profile);
+    Console.WriteLine(known ? $"load '{profile}': {profiles.LoadProfile(profile)}" : $"create '{profile}': {profiles.CreateProfile(profile)}");
+}
+EngineHost.Frame(5);
+Console.WriteLine($"screen: {Screen.width}x{Screen.height}, full screen: {Screen.fullScreen}");
+
+GameController.Instance.GetSceneManager().MoveToScene(target, false);
+bool arrived = EngineHost.RunUntil(() => EngineHost.ActiveSceneName == target);
+Console.WriteLine($"active scene: {EngineHost.ActiveSceneName}, level number: {GameController.Instance.GetSceneManager().GetActiveLevelNumber()}");
+EngineHost.Quit();
+return arrived ? 0 : 1;

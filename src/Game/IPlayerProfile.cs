@@ -1,0 +1,14 @@
+namespace game
+{
+    /// <summary>
+    /// The player's profile as the game reads it; CProfileManager implements it.
+    /// </summary>
+    public interface IPlayerProfile
+    {
+        bool IsSystemCursor { get; }
+
+        CommonGameData CommonGameData { get; }
+
+        void SetEquipmentCollect(EquipmentBonuses type);
+    }
+}

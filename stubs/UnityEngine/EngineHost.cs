@@ -1,0 +1,107 @@
+// The host's side of the engine stand-in, for example/ and tests/ only: what the Unity player does for
+// the game (start it, build the scenes it loads, step frames, give or take focus, set the screen, quit).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public static class EngineHost
+    {
+        // The scenes that the game can load, each built in code as its scene file would be.
+        public static Dictionary<string, Action> Scenes => Engine.SceneBuilders;
+
+        public static IReadOnlyList<string> Log => Engine.Log;
+
+        public static string DataPath
+        {
+            get => Application.DataPath;
+            set => Application.DataPath = value;
+        }
+
+        public static Resolution Monitor
+        {
+            get => Screen.Monitor;
+            set => Screen.Monitor = value;
+        }
+
+        public static Texture2D CursorTexture => Cursor.Texture;
+
+        public static bool QuitRequested => Application.QuitRequested;
+
+        public static string ActiveSceneName => Engine.ActiveScene.Name;
+
+        // A fresh engine: no objects, scenes, settings or listeners are left from before.
+        public static void Reset()
+        {
+            Engine.Reset();
+            Time.Reset();
+            Screen.Reset();
+            SceneManager.Reset();
+            Resources.Loaded.Clear();
+            PlayerPrefs.Ints.Clear();
+            Cursor.Texture = null;
+            Application.QuitRequested = false;
+            Application.DataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Program");
+        }
+
+        // Starts the game as the player does: the BeforeSceneLoad methods, the first scene, then the focus.
+        public static void Start(Assembly game, string firstScene)
+        {
+            RunInitializers(game, RuntimeInitializeLoadType.BeforeSceneLoad);
+            Engine.LoadNow(firstScene);
+            RunInitializers(game, RuntimeInitializeLoadType.AfterSceneLoad);
+            Focus(true);
+        }
+
+        private static void RunInitializers(Assembly game, RuntimeInitializeLoadType when)
+        {
+            var methods = game.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                .Where(m => m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()?.loadType == when);
+            foreach (var method in methods)
+            {
+                method.Invoke(null, null);
+            }
+        }
+
+        public static void Frame(int count = 1)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                Engine.Frame();
+            }
+        }
+
+        // Steps frames until the condition holds; false if it still does not after maxFrames.
+        public static bool RunUntil(Func<bool> condition, int maxFrames = 600)
+        {
+            for (int i = 0; i < maxFrames && !condition(); i++)
+            {
+                Engine.Frame();
+            }
+            return condition();
+        }
+
+        public static void Focus(bool focus) => Engine.Broadcast("OnApplicationFocus", focus);
+
+        // The user toggles full screen (Alt+Enter).
+        public static void ToggleFullScreen() => Screen.fullScreen = !Screen.fullScreen;
+
+        // Quits: OnApplicationQuit, then every object is destroyed.
+        public static void Quit()
+        {
+            Engine.Broadcast("OnApplicationQuit");
+            Engine.ActiveScene.Roots.Concat(Engine.DontDestroy.Roots).ToList().ForEach(Engine.DestroyNow);
+        }
+
+        // Sets a serialized field as the engine does when it loads a scene, then OnAfterDeserialize.
+        public static void SetField(object target, string field, object value)
+        {
+            Engine.SerializedFields(target.GetType()).First(f => f.Name == field).SetValue(target, value);
+            (target as ISerializationCallbackReceiver)?.OnAfterDeserialize();
+        }
+    }
+}

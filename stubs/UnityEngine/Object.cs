@@ -1,0 +1,189 @@
+// Stand-in for the Unity engine's object model (Object, GameObject, Component, Behaviour, MonoBehaviour,
+// Transform), written from the game's callers. It keeps the hierarchy, the active state and the
+// components; the messages and their order are the engine's (Engine.cs).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        internal bool Destroyed;
+
+        public string name { get; set; }
+
+        public static implicit operator bool(Object exists) => !(exists is null) && !exists.Destroyed;
+
+        // A destroyed object equals null, as in the engine.
+        public static bool operator ==(Object a, Object b)
+        {
+            bool liveA = a, liveB = b;
+            return liveA && liveB ? ReferenceEquals(a, b) : liveA == liveB;
+        }
+
+        public static bool operator !=(Object a, Object b) => !(a == b);
+
+        public override bool Equals(object other) => other is Object o ? this == o : other is null && !this;
+
+        public override int GetHashCode() => base.GetHashCode();
+
+        public override string ToString() => name;
+
+        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original);
+
+        public static void Destroy(Object obj) => Engine.DestroyLater(obj);
+
+        public static void DontDestroyOnLoad(Object target) => Engine.KeepOnLoad(target);
+
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            Engine.LoadedObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.Components).OfType<T>().ToArray();
+    }
+
+    public class Component : Object
+    {
+        public GameObject gameObject { get; internal set; }
+
+        public Transform transform => gameObject.transform;
+
+        public T GetComponent<T>() => gameObject.GetComponent<T>();
+
+        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
+    }
+
+    public class Behaviour : Component
+    {
+        [SerializeField] internal bool m_Enabled = true;
+
+        public bool enabled
+        {
+            get => m_Enabled;
+            set
+            {
+                if (m_Enabled == value)
+                {
+                    return;
+                }
+                m_Enabled = value;
+                if (this is MonoBehaviour script && script.Awoken && gameObject.activeInHierarchy)
+                {
+                    Engine.Send(script, value ? "OnEnable" : "OnDisable");
+                }
+            }
+        }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool Awoken, Started;
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (!gameObject.activeInHierarchy)
+            {
+                Debug.LogError($"Coroutine couldn't be started because the game object '{gameObject.name}' is inactive!");
+                return null;
+            }
+            return Engine.StartCoroutine(this, routine);
+        }
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> Components = new List<Component>();
+        internal bool ActiveSelf = true;
+        internal bool Live;                 // false for a prefab asset, which gets no messages
+        internal Engine.SceneData Scene;    // the scene of a root object
+
+        public GameObject() : this("New Game Object") { }
+
+        public GameObject(string name)
+        {
+            this.name = name;
+            transform = Attach(new Transform());
+            Engine.Register(this);
+        }
+
+        public Transform transform { get; }
+
+        public GameObject gameObject => this;
+
+        public bool activeSelf => ActiveSelf;
+
+        public bool activeInHierarchy => ActiveSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+
+        public void SetActive(bool value)
+        {
+            if (ActiveSelf != value)
+            {
+                Engine.ChangeHierarchy(this, () => ActiveSelf = value);
+            }
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+        public Component AddComponent(Type type)
+        {
+            var component = Attach((Component)Activator.CreateInstance(type, true));
+            if (component is MonoBehaviour script && Live && !Engine.Building && activeInHierarchy)
+            {
+                Engine.Wake(script);
+            }
+            return component;
+        }
+
+        private T Attach<T>(T component) where T : Component
+        {
+            component.gameObject = this;
+            component.name = name;
+            Components.Add(component);
+            return component;
+        }
+
+        public T GetComponent<T>() => Components.OfType<T>().FirstOrDefault();
+
+        public T[] GetComponents<T>() => Components.OfType<T>().ToArray();
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive) =>
+            Subtree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.Components).OfType<T>().ToArray();
+
+        internal IEnumerable<GameObject> Subtree() =>
+            new[] { this }.Concat(transform.Children.SelectMany(child => child.gameObject.Subtree()));
+    }
+
+    public class Transform : Component
+    {
+        internal readonly List<Transform> Children = new List<Transform>();
+
+        public Transform parent { get; private set; }
+
+        public void SetParent(Transform p)
+        {
+            Engine.ChangeHierarchy(gameObject, () =>
+            {
+                if (parent != null)
+                {
+                    parent.Children.Remove(this);
+                }
+                else
+                {
+                    Engine.Unroot(gameObject);
+                }
+                parent = p;
+                if (p != null)
+                {
+                    p.Children.Add(this);
+                }
+                else
+                {
+                    Engine.Root(gameObject, Engine.ActiveScene);
+                }
+            });
+        }
+    }
+}

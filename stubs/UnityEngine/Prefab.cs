@@ -1,0 +1,105 @@
+// Stand-in for the Unity engine's prefab assets: reads the plain JSON form of a prefab that ships in the
+// game's Resources folder. An object has "name", "active" (optional), "components" and "children"; a
+// component has "type" (the class's full name) and its serialized fields by name. A field that holds an
+// asset (a texture, a sprite) is given a name and gets a blank placeholder of that name: the art is not here.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    internal static class Prefab
+    {
+        internal static GameObject Read(string json)
+        {
+            bool assetMode = Engine.AssetMode;
+            Engine.AssetMode = true;
+            try
+            {
+                using var document = JsonDocument.Parse(json);
+                return ReadObject(document.RootElement, null);
+            }
+            finally
+            {
+                Engine.AssetMode = assetMode;
+            }
+        }
+
+        private static GameObject ReadObject(JsonElement element, Transform parent)
+        {
+            var go = new GameObject(element.GetProperty("name").GetString());
+            go.ActiveSelf = !element.TryGetProperty("active", out var active) || active.GetBoolean();
+            if (parent != null)
+            {
+                go.transform.SetParent(parent);
+            }
+            foreach (var item in Items(element, "components"))
+            {
+                var typeName = item.GetProperty("type").GetString();
+                var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null)
+                    ?? throw new InvalidOperationException($"Prefab component type '{typeName}' not found.");
+                SetFields(go.AddComponent(type), item);
+            }
+            foreach (var child in Items(element, "children"))
+            {
+                ReadObject(child, go.transform);
+            }
+            return go;
+        }
+
+        private static IEnumerable<JsonElement> Items(JsonElement element, string name) =>
+            element.TryGetProperty(name, out var items) ? items.EnumerateArray() : Enumerable.Empty<JsonElement>();
+
+        private static void SetFields(object target, JsonElement element)
+        {
+            foreach (var field in Engine.SerializedFields(target.GetType()))
+            {
+                if (element.TryGetProperty(field.Name, out var value))
+                {
+                    field.SetValue(target, Value(value, field.FieldType));
+                }
+            }
+            (target as ISerializationCallbackReceiver)?.OnAfterDeserialize();
+        }
+
+        private static object Value(JsonElement element, Type type)
+        {
+            if (element.ValueKind == JsonValueKind.Null)
+            {
+                return null;
+            }
+            if (type == typeof(string))
+            {
+                return element.GetString();
+            }
+            if (type.IsEnum)
+            {
+                return element.ValueKind == JsonValueKind.String ? Enum.Parse(type, element.GetString()) : Enum.ToObject(type, element.GetInt64());
+            }
+            if (type == typeof(bool))
+            {
+                return element.GetBoolean();
+            }
+            if (type.IsPrimitive)
+            {
+                return Convert.ChangeType(element.GetDouble(), type, CultureInfo.InvariantCulture);
+            }
+            if (typeof(Object).IsAssignableFrom(type))
+            {
+                var asset = (Object)Activator.CreateInstance(type, true);
+                asset.name = element.GetString();
+                return asset;
+            }
+            var elementType = type.IsArray ? type.GetElementType() : type.IsGenericType ? type.GetGenericArguments()[0] : null;
+            if (element.ValueKind == JsonValueKind.Array && elementType != null)
+            {
+                return Engine.MakeList(type, elementType, element.EnumerateArray().Select(e => Value(e, elementType)).ToList());
+            }
+            var result = Activator.CreateInstance(type, true);
+            SetFields(result, element);
+            return result;
+        }
+    }
+}
