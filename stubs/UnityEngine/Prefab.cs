@@ -1,9 +1,8 @@
 // Stand-in for the Unity engine's prefab assets: reads the plain JSON form of a prefab that ships in the
-// game's Resources folder. An object has "name", "active" (optional), "components" and "children"; a
-// component has "type" (the class's full name) and its serialized fields by name. A field that holds an
-// asset (a texture, a sprite) is given a name and gets a blank placeholder of that name: the art is not here.
+// game's Resources folder: an object has "name" and "components"; a component has "type" (the class's
+// full name) and its serialized fields by name. A field that holds an asset (a texture, a sprite) is given
+// a name and gets a blank placeholder of that name: the art is not here.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.Json;
@@ -19,7 +18,7 @@ namespace UnityEngine
             try
             {
                 using var document = JsonDocument.Parse(json);
-                return ReadObject(document.RootElement, null);
+                return ReadObject(document.RootElement);
             }
             finally
             {
@@ -27,30 +26,18 @@ namespace UnityEngine
             }
         }
 
-        private static GameObject ReadObject(JsonElement element, Transform parent)
+        private static GameObject ReadObject(JsonElement element)
         {
             var go = new GameObject(element.GetProperty("name").GetString());
-            go.ActiveSelf = !element.TryGetProperty("active", out var active) || active.GetBoolean();
-            if (parent != null)
-            {
-                go.transform.SetParent(parent);
-            }
-            foreach (var item in Items(element, "components"))
+            foreach (var item in element.GetProperty("components").EnumerateArray())
             {
                 var typeName = item.GetProperty("type").GetString();
                 var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null)
                     ?? throw new InvalidOperationException($"Prefab component type '{typeName}' not found.");
                 SetFields(go.AddComponent(type), item);
             }
-            foreach (var child in Items(element, "children"))
-            {
-                ReadObject(child, go.transform);
-            }
             return go;
         }
-
-        private static IEnumerable<JsonElement> Items(JsonElement element, string name) =>
-            element.TryGetProperty(name, out var items) ? items.EnumerateArray() : Enumerable.Empty<JsonElement>();
 
         private static void SetFields(object target, JsonElement element)
         {
