@@ -1,5 +1,6 @@
 // The host's part: what the Unity player does for this game. It starts the game, builds in code the
 // scenes that the game loads (the scene files are not here), steps frames and prints the game's log.
+// With the scene "Level_1" it plays the small level of ExampleLevel: cut the tree, build the house.
 // Usage: example <profile> [scene] [--data <folder for the profiles>]
 using System;
 using System.Collections.Generic;
@@ -24,9 +25,10 @@ if (words.Count == 0)
 }
 string profile = words[0], target = words.Count > 1 ? words[1] : "MapScene";
 
+var level = new ExampleLevel();
 EngineHost.Scenes["MainMenu"] = () => new GameObject("EventSystem").AddComponent<EventSystem>();
 EngineHost.Scenes["LoadingScene"] = () => new GameObject("Loading").AddComponent<CLoadingSceneController>();
-EngineHost.Scenes[target] = () => new GameObject(target);
+EngineHost.Scenes[target] = target == "Level_1" ? level.Build : () => new GameObject(target);
 SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine($"[frame {Time.frameCount}] scene loaded: {scene.name}");
 
 EngineHost.Start(typeof(Main).Assembly, "MainMenu");
@@ -43,5 +45,20 @@ Console.WriteLine($"screen: {Screen.width}x{Screen.height}, full screen: {Screen
 GameController.Instance.GetSceneManager().MoveToScene(target, false);
 bool arrived = EngineHost.RunUntil(() => EngineHost.ActiveSceneName == target);
 Console.WriteLine($"active scene: {EngineHost.ActiveSceneName}, level number: {GameController.Instance.GetSceneManager().GetActiveLevelNumber()}");
+if (arrived && target == "Level_1")
+{
+    string Stock() => string.Join(", ", level.Level.Resources.Select(r => $"{r.Key.name} {r.Value}"));
+    EngineHost.RunUntil(() => level.Units.GetWorkers().Count > 0);
+    EngineHost.Click(null);
+    Console.WriteLine($"[frame {Time.frameCount}] level started; resources: {Stock()}");
+    foreach (var obj in new[] { level.Tree, level.House })
+    {
+        EngineHost.Click(obj.gameObject);
+        EngineHost.RunUntil(() => level.Units.GetWorkers().All(w => ((Worker)w).IsFree) && !obj.GetComponent<Interactable.WorkerController>().IsWorkInProgress, 2000);
+        Console.WriteLine($"[frame {Time.frameCount}] {obj.NameTitle} done; resources: {Stock()}");
+    }
+    arrived = EngineHost.RunUntil(() => level.Result.gameObject.activeSelf, 1000);
+    Console.WriteLine($"[frame {Time.frameCount}] result: score {level.Result.ScoreText.text}, time {profiles.GetLevelStats(1).LastCompleteTime}s, medal {profiles.GetLevelStats(1).Medal}; total score {profiles.TotalScore}");
+}
 EngineHost.Quit();
 return arrived ? 0 : 1;

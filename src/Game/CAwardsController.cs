@@ -11,6 +11,16 @@ namespace game
         {
             GameController.Instance.GetProfileManager().SetAwardCompleted(type);
         }
+
+        public AwardInfo GetAwardInfo(AwardType type)
+        {
+            return GameController.Instance.AwardsConfig.Find(a => a.Name == type);
+        }
+
+        public void AddAwardCollectableProgress(AwardCollectableType type, int count)
+        {
+            GameController.Instance.GetProfileManager().AddCollectable(type, count);
+        }
     }
 
     /// <summary>
@@ -21,5 +31,7 @@ namespace game
     {
         public AwardType Name;
         public string TranslationKey;
+        public int CollectableAmount;
+        public int IntParam;
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace game
@@ -18,6 +19,7 @@ namespace game
         private CSceneManager _sceneManager;
         private TextReplaceController _textReplaceController;
         private CAwardsController _awardsController;
+        private CSoundManager _soundManager;
 
         /// <summary>
         /// The collector's edition is a purchase: nothing in the game makes one.
@@ -28,6 +30,8 @@ namespace game
 
         public IPlayerProfile Profile => _profileManager;
 
+        public int CurrentLevelNumber => _sceneManager.GetActiveLevelNumber();
+
         private void Awake()
         {
             Instance = this;
@@ -35,6 +39,18 @@ namespace game
             _textReplaceController = new TextReplaceController();
             _awardsController = new CAwardsController();
             _profileManager = new CProfileManager();
+            _soundManager = new CSoundManager(gameObject);
+        }
+
+        private void Update()
+        {
+            if (Input.GetKeyDown(KeyCode.KeypadEnter))
+            {
+                foreach (var cheat in FindObjectsOfType<MonoBehaviour>().OfType<CardGame.ICheat>())
+                {
+                    cheat.NumPadEnterCheat();
+                }
+            }
         }
 
         public CProfileManager GetProfileManager() => _profileManager;
@@ -44,6 +60,8 @@ namespace game
         public TextReplaceController GetTextReplaceController() => _textReplaceController;
 
         public CAwardsController GetAwardsController() => _awardsController;
+
+        public CSoundManager GetSoundManager() => _soundManager;
 
         public void SetSystemCursor(bool isSystem)
         {

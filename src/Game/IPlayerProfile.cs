@@ -10,5 +10,9 @@ namespace game
         CommonGameData CommonGameData { get; }
 
         void SetEquipmentCollect(EquipmentBonuses type);
+
+        bool IsBonusActive(BonusTypes type);
+
+        bool CheckAchivmentDonRepeat(int currentLevel);
     }
 }

@@ -15,6 +15,8 @@ namespace UnityEngine.SceneManagement
         }
 
         public string name => _data?.Name;
+
+        public GameObject[] GetRootGameObjects() => _data.Roots.ToArray();
     }
 
     public enum LoadSceneMode

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.UI's Text, written from the game's callers: it keeps its text; nothing is drawn.
+// Stand-in for UnityEngine.UI's Text and Image, written from the game's callers: they keep their text and
+// sprite; nothing is drawn.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -11,6 +12,17 @@ namespace UnityEngine.UI
         {
             get => m_Text;
             set => m_Text = value;
+        }
+    }
+
+    public class Image : UIBehaviour
+    {
+        [SerializeField] private Sprite m_Sprite;
+
+        public Sprite sprite
+        {
+            get => m_Sprite;
+            set => m_Sprite = value;
         }
     }
 }

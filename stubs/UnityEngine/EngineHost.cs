@@ -1,5 +1,6 @@
 // The host's side of the engine stand-in, for example/ and tests/ only: what the Unity player does for
-// the game (start it, build the scenes it loads, step frames, give or take focus, set the screen, quit).
+// the game (start it, build the scenes it loads, step frames, click and press keys, give or take focus, set
+// the screen, quit).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -83,6 +84,40 @@ namespace UnityEngine
                 Engine.Frame();
             }
             return condition();
+        }
+
+        // Builds a prefab in code: it stays out of the scenes and gets no messages until it is instantiated.
+        public static T Asset<T>(Func<T> build)
+        {
+            Engine.AssetMode = true;
+            try
+            {
+                return build();
+            }
+            finally
+            {
+                Engine.AssetMode = false;
+            }
+        }
+
+        // The player clicks an object (null: nothing) with a mouse button, as the engine's raycast finds it:
+        // the pointer moves onto it, the left button sends OnMouseDown, and the button is down for one frame.
+        public static void Click(GameObject target, int button = 0)
+        {
+            Engine.Hover(target);
+            Input.Buttons.Add(button);
+            if (button == 0)
+            {
+                Engine.SendTo(target, "OnMouseDown");
+            }
+            Engine.Frame();
+        }
+
+        // The player presses a key for one frame.
+        public static void Press(KeyCode key)
+        {
+            Input.Keys.Add(key);
+            Engine.Frame();
         }
 
         public static void Focus(bool focus) => Engine.Broadcast("OnApplicationFocus", focus);

@@ -33,6 +33,15 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original);
 
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
+
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
+        {
+            var copy = Instantiate(original);
+            (copy as GameObject ?? ((Component)(Object)copy).gameObject).transform.SetParent(parent, worldPositionStays);
+            return copy;
+        }
+
         public static void Destroy(Object obj) => Engine.DestroyLater(obj);
 
         public static void DontDestroyOnLoad(Object target) => Engine.KeepOnLoad(target);
@@ -52,6 +61,8 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
+
+        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
     }
@@ -91,6 +102,8 @@ namespace UnityEngine
             }
             return Engine.StartCoroutine(this, routine);
         }
+
+        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(routine);
     }
 
     public sealed class GameObject : Object
@@ -113,6 +126,11 @@ namespace UnityEngine
 
         public GameObject gameObject => this;
 
+        public string tag { get; set; } = "Untagged";
+
+        public static GameObject[] FindGameObjectsWithTag(string tag) =>
+            Engine.LoadedObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
+
         public bool activeSelf => ActiveSelf;
 
         public bool activeInHierarchy => ActiveSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -130,6 +148,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             var component = Attach((Component)Activator.CreateInstance(type, true));
+            Engine.FillSerializedFields(component);
             if (component is MonoBehaviour script && Live && !Engine.Building && activeInHierarchy)
             {
                 Engine.Wake(script);
@@ -156,14 +175,38 @@ namespace UnityEngine
             new[] { this }.Concat(transform.Children.SelectMany(child => child.gameObject.Subtree()));
     }
 
+    // Position and scale; rotation is not kept, so up is always the world's up.
     public class Transform : Component
     {
         internal readonly List<Transform> Children = new List<Transform>();
 
         public Transform parent { get; private set; }
 
-        public void SetParent(Transform p)
+        public Vector3 localPosition;
+
+        public Vector3 localScale = Vector3.one;
+
+        public Vector3 position
         {
+            get => parent == null ? localPosition : parent.position + Vector3.Scale(parent.lossyScale, localPosition);
+            set => localPosition = parent == null ? value : Vector3.Scale(value - parent.position, Inverse(parent.lossyScale));
+        }
+
+        public Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
+
+        public Vector3 up => Vector3.up;
+
+        private static Vector3 Inverse(Vector3 v) => new Vector3(1f / v.x, 1f / v.y, 1f / v.z);
+
+        // A path of child names, such as "image/palka_01"; inactive children are found too.
+        public Transform Find(string path) =>
+            path.Split('/').Aggregate(this, (t, name) => t?.Children.FirstOrDefault(c => c.gameObject.name == name));
+
+        public void SetParent(Transform p) => SetParent(p, true);
+
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            var world = position;
             Engine.ChangeHierarchy(gameObject, () =>
             {
                 if (parent != null)
@@ -184,6 +227,10 @@ namespace UnityEngine
                     Engine.Root(gameObject, Engine.ActiveScene);
                 }
             });
+            if (worldPositionStays)
+            {
+                position = world;
+            }
         }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's static services (Time, Debug, Screen, PlayerPrefs, Application, Cursor,
-// Resources, Random, Mathf), written from the game's callers. Nothing is drawn: the screen and the cursor
+// Stand-in for the Unity engine's static services (Time, Debug, Input, Screen, PlayerPrefs, Application, Cursor,
+// Resources, Random, Mathf, Gizmos), written from the game's callers. Nothing is drawn: the screen and the cursor
 // keep what they are given, for the host to read back (EngineHost).
 using System;
 using System.Collections.Generic;
@@ -48,6 +48,22 @@ namespace UnityEngine
             Engine.Log.Add(line);
             Console.WriteLine(line);
         }
+    }
+
+    public enum KeyCode
+    {
+        KeypadEnter
+    }
+
+    // What the host pressed in this frame (EngineHost.Click, EngineHost.Press); it is let go at the end of the frame.
+    public static class Input
+    {
+        internal static readonly HashSet<int> Buttons = new HashSet<int>();
+        internal static readonly HashSet<KeyCode> Keys = new HashSet<KeyCode>();
+
+        public static bool GetMouseButtonDown(int button) => Buttons.Contains(button);
+
+        public static bool GetKeyDown(KeyCode key) => Keys.Contains(key);
     }
 
     public struct Resolution
@@ -169,5 +185,25 @@ namespace UnityEngine
     public static class Mathf
     {
         public static int Min(int a, int b) => Math.Min(a, b);
+
+        public static int Max(int a, int b) => Math.Max(a, b);
+
+        public static float Max(float a, float b) => Math.Max(a, b);
+
+        public static float Clamp(float value, float min, float max) => Math.Clamp(value, min, max);
+
+        public static float Sign(float f) => f >= 0f ? 1f : -1f;
+
+        public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
+    }
+
+    // The editor's drawing is not rebuilt: the calls draw nothing.
+    public static class Gizmos
+    {
+        public static Color color { get; set; }
+
+        public static void DrawSphere(Vector3 center, float radius) { }
+
+        public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 }

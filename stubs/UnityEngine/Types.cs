@@ -17,12 +17,96 @@ namespace UnityEngine
         }
 
         public static Vector2 zero => new Vector2(0f, 0f);
+
+        public float magnitude => (float)Math.Sqrt(x * x + y * y);
+
+        public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
+
+        public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
+    }
+
+    public struct Vector3
+    {
+        public float x, y, z;
+
+        public Vector3(float x, float y, float z)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+        }
+
+        public static Vector3 zero => new Vector3(0f, 0f, 0f);
+
+        public static Vector3 one => new Vector3(1f, 1f, 1f);
+
+        public static Vector3 up => new Vector3(0f, 1f, 0f);
+
+        public static Vector3 back => new Vector3(0f, 0f, -1f);
+
+        public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
+
+        public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+
+        public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+
+        public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+
+        public static Vector3 operator *(float d, Vector3 a) => a * d;
+
+        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
+
+        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
+
+        public override bool Equals(object other) => other is Vector3 v && this == v;
+
+        public override int GetHashCode() => (x, y, z).GetHashCode();
+
+        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
+
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp(t, 0f, 1f);
+
+        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
+        {
+            var distance = Distance(current, target);
+            return distance <= maxDistanceDelta ? target : current + (target - current) * (maxDistanceDelta / distance);
+        }
+
+        public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+
+        public void Scale(Vector3 scale) => this = Scale(this, scale);
+    }
+
+    public struct Color
+    {
+        public float r, g, b, a;
+
+        public static Color blue => new Color { b = 1f, a = 1f };
     }
 
     public class Texture : Object { }
 
     // A blank placeholder: the art is not here.
     public class Texture2D : Texture { }
+
+    // Blank placeholders too: a sprite or a clip is known by its name.
+    public class Sprite : Object { }
+
+    public class AudioClip : Object { }
+
+    // Nothing is heard: a source keeps the clip it is given and whether it was played.
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+
+        public bool isPlaying { get; private set; }
+
+        public void Play() => isPlaying = clip != null;
+    }
+
+    public class Collider : Component { }
+
+    public class SphereCollider : Collider { }
 
     public class TextAsset : Object
     {
@@ -58,6 +142,17 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
+    // Waits in scaled time.
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float Until;
+
+        public WaitForSeconds(float seconds)
+        {
+            Until = Time.time + seconds;
+        }
+    }
+
     public class AsyncOperation : YieldInstruction
     {
         internal string SceneName;
@@ -78,6 +173,15 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class HideInInspector : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class TooltipAttribute : Attribute
+    {
+        public TooltipAttribute(string tooltip) { }
+    }
 
     public enum RuntimeInitializeLoadType
     {

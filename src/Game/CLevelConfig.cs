@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.Playables;
+
+namespace game
+{
+    /// <summary>
+    /// What the level designer sets for one level: music, cutscene, dialogs, starting resources, the
+    /// start and end events, the weather cycles and the upgrade limits.
+    /// </summary>
+    public class CLevelConfig : MonoBehaviour
+    {
+        public static CLevelConfig Instance { get; private set; }
+
+        public string MusicClipName;
+        public float LevelStartAnimationTimeout;
+        public float LevelEndAnimationTimeout;
+        public PlayableDirector CutsceneDirector;
+        public Dialog StartDialog;
+        public Dialog EndDialog;
+        public ResourceList StartResources = new ResourceList();
+        public UnityEvent StartLevelEvent = new UnityEvent();
+        public UnityEvent EndLevelEvent = new UnityEvent();
+        public List<WeatherCycle> WeatherCycles = new List<WeatherCycle>();
+
+        /// <summary>
+        /// The highest upgrade level of each E_UPGRADE_TYPE, by its value.
+        /// </summary>
+        public int[] MaxUpgradeLevels = new int[0];
+
+        private void Awake()
+        {
+            Instance = this;
+        }
+
+        public int GetMaxUpgradeLevel(E_UPGRADE_TYPE type)
+        {
+            return MaxUpgradeLevels[(int)type];
+        }
+    }
+
+    [Serializable]
+    public class WeatherCycle
+    {
+        public WeatherTypes Type;
+        public float WeatherCycleLength;
+    }
+
+    /// <summary>
+    /// The phrases of a dialog, as keys of the text table.
+    /// </summary>
+    [Serializable]
+    public class Dialog
+    {
+        public List<string> Phrases = new List<string>();
+    }
+}

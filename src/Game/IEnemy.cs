@@ -1,0 +1,7 @@
+namespace game
+{
+    public interface IEnemy
+    {
+        EnemyConfig Config { get; }
+    }
+}

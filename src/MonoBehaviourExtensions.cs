@@ -1,0 +1,20 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+public static class MonoBehaviourExtensions
+{
+    /// <summary>
+    /// Runs the action at the end of this frame, once what is going on now has finished.
+    /// </summary>
+    public static void ExecAtTheEndOfFrame(this MonoBehaviour behaviour, Action action)
+    {
+        behaviour.StartCoroutine(AtTheEndOfFrame(action));
+    }
+
+    private static IEnumerator AtTheEndOfFrame(Action action)
+    {
+        yield return new WaitForEndOfFrame();
+        action();
+    }
+}
