@@ -4,9 +4,7 @@ using UnityEngine;
 
 public static class MonoBehaviourExtensions
 {
-    /// <summary>
-    /// Runs the action at the end of this frame, once what is going on now has finished.
-    /// </summary>
+    // Runs the action at the end of this frame, once what is going on now has finished.
     public static void ExecAtTheEndOfFrame(this MonoBehaviour behaviour, Action action)
     {
         behaviour.StartCoroutine(AtTheEndOfFrame(action));

@@ -6,10 +6,8 @@ using UnityEngine.Playables;
 
 namespace game
 {
-    /// <summary>
-    /// What the level designer sets for one level: music, cutscene, dialogs, starting resources, the
-    /// start and end events, the weather cycles and the upgrade limits.
-    /// </summary>
+    // What the level designer sets for one level: music, cutscene, dialogs, starting resources, the start and
+    // end events, the weather cycles and the upgrade limits.
     public class CLevelConfig : MonoBehaviour
     {
         public static CLevelConfig Instance { get; private set; }
@@ -25,9 +23,7 @@ namespace game
         public UnityEvent EndLevelEvent = new UnityEvent();
         public List<WeatherCycle> WeatherCycles = new List<WeatherCycle>();
 
-        /// <summary>
-        /// The highest upgrade level of each E_UPGRADE_TYPE, by its value.
-        /// </summary>
+        // The highest upgrade level of each E_UPGRADE_TYPE, by its value.
         public int[] MaxUpgradeLevels = new int[0];
 
         private void Awake()
@@ -48,9 +44,7 @@ namespace game
         public float WeatherCycleLength;
     }
 
-    /// <summary>
-    /// The phrases of a dialog, as keys of the text table.
-    /// </summary>
+    // The phrases of a dialog, as keys of the text table.
     [Serializable]
     public class Dialog
     {

@@ -3,10 +3,8 @@ using UnityEngine;
 
 namespace game
 {
-    /// <summary>
-    /// The sounds and the music. The music plays on the GameController's own source, the clips from
-    /// Resources by name.
-    /// </summary>
+    // The sounds and the music. The music plays on the GameController's own source, the clips from Resources
+    // by name.
     public class CSoundManager
     {
         private readonly AudioSource _music;

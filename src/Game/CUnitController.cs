@@ -5,10 +5,8 @@ using UnityEngine;
 
 namespace game
 {
-    /// <summary>
-    /// The player's units: the door they come out of, the workers, and the objects that wait for a worker.
-    /// A waiting object gets the first free worker of the type that its state requires.
-    /// </summary>
+    // The player's units: the door they come out of, the workers, and the objects that wait for a worker. A
+    // waiting object gets the first free worker of the type that its state requires.
     public class CUnitController : MonoBehaviour
     {
         public Point DoorPoint;

@@ -7,16 +7,12 @@ namespace game
 {
     public static class CommonIncludes
     {
-        /// <summary>
-        /// Depth per unit of height: the map is seen from above at an angle, so what stands lower is nearer.
-        /// </summary>
+        // Depth per unit of height: the map is seen from above at an angle, so what stands lower is nearer.
         public const float PlaneAngle = 0.72f;
     }
 
-    /// <summary>
-    /// A waypoint of the roads, linked to its neighbours both ways. An object on it with DangerWeight
-    /// above 0 (a fire, a stone, a broken bridge) can be reached but not passed.
-    /// </summary>
+    // A waypoint of the roads, linked to its neighbours both ways. An object on it with DangerWeight above 0
+    // (a fire, a stone, a broken bridge) can be reached but not passed.
     public class Point : MonoBehaviour
     {
         public List<Point> Links = new List<Point>();
@@ -57,10 +53,8 @@ namespace game
             }
         }
 
-        /// <summary>
-        /// The fewest points from one to the other, both included, by the roads that no danger blocks
-        /// (or by any road, throughDanger); null if there is none.
-        /// </summary>
+        // The fewest points from one to the other, both included, by the roads that no danger blocks (or by
+        // any road, throughDanger); null if there is none.
         public List<Point> GetPath(Point from, Point to, bool throughDanger = false)
         {
             var previous = Search(from, throughDanger);
@@ -76,10 +70,8 @@ namespace game
             return path;
         }
 
-        /// <summary>
-        /// The first point with danger on the way from one point to the other; the target's own point
-        /// counts only with includeTarget.
-        /// </summary>
+        // The first point with danger on the way from one point to the other; the target's own point counts
+        // only with includeTarget.
         public Point GetRoadDangerousPoint(Point from, Point to, bool includeTarget = false)
         {
             return GetPath(from, to, true)?.Skip(1).FirstOrDefault(p => IsDangerous(p) && (p != to || includeTarget));

@@ -1,8 +1,6 @@
 namespace CardGame
 {
-    /// <summary>
-    /// A cheat of the developers: the keypad's Enter key reaches every object that has one (GameController).
-    /// </summary>
+    // A cheat of the developers: the keypad's Enter key reaches every object that has one (GameController).
     public interface ICheat
     {
         void NumPadEnterCheat();

@@ -27,10 +27,8 @@ namespace game
         public void UpdateAttackRadius(float radius) => AttackRadius = radius;
     }
 
-    /// <summary>
-    /// The spell book's buff: while the object is in its buff state, every worker works SpeedPercentBuff
-    /// percent faster.
-    /// </summary>
+    // The spell book's buff: while the object is in its buff state, every worker works SpeedPercentBuff
+    // percent faster.
     public class AddBookBuffState : MonoBehaviour
     {
         public string BuffStateName;
@@ -67,9 +65,7 @@ namespace game
         }
     }
 
-    /// <summary>
-    /// Counts the upgrades of a building: its first state is to build it, each next state is an upgrade.
-    /// </summary>
+    // Counts the upgrades of a building: its first state is to build it, each next state is an upgrade.
     public class UpgradeCounter : MonoBehaviour
     {
         public int UpgradeLevel { get; private set; } = -1;

@@ -2,9 +2,7 @@ using UnityEngine;
 
 namespace game
 {
-    /// <summary>
-    /// The level's clock. The medal is 3 (gold) up to GoldTime seconds, 2 (silver) up to SilverTime, then 1.
-    /// </summary>
+    // The level's clock. The medal is 3 (gold) up to GoldTime seconds, 2 (silver) up to SilverTime, then 1.
     public class LevelTimer : MonoBehaviour
     {
         public float GoldTime;

@@ -5,9 +5,7 @@ using UnityEngine.UI;
 
 namespace game
 {
-    /// <summary>
-    /// The dialog panel of the level: each phrase of a dialog in turn, the next at a click.
-    /// </summary>
+    // The dialog panel of the level: each phrase of a dialog in turn, the next at a click.
     public class CDialog : MonoBehaviour
     {
         public Text Text;
@@ -44,16 +42,12 @@ namespace game
         }
     }
 
-    /// <summary>
-    /// What the bubble over an object tells; each part of the object adds its own.
-    /// </summary>
+    // What the bubble over an object tells; each part of the object adds its own.
     public class BubbleInfo
     {
     }
 
-    /// <summary>
-    /// The result panel: it shows the score and records the level's statistics in the profile.
-    /// </summary>
+    // The result panel: it shows the score and records the level's statistics in the profile.
     public class CLevelResult : MonoBehaviour
     {
         public Text ScoreText;
@@ -76,9 +70,7 @@ namespace game
         }
     }
 
-    /// <summary>
-    /// A floating "+N" beside a resource's icon: it rises for a second, then it is gone.
-    /// </summary>
+    // A floating "+N" beside a resource's icon: it rises for a second, then it is gone.
     public class CIncomeText : MonoBehaviour
     {
         private const float RiseTime = 1f;
@@ -103,9 +95,7 @@ namespace game
         }
     }
 
-    /// <summary>
-    /// The resources of the level's panel, a cell each, named after the resource.
-    /// </summary>
+    // The resources of the level's panel, a cell each, named after the resource.
     public class ResourcesPanel : MonoBehaviour
     {
         public GameObject GetResourceCell(Sprite res)

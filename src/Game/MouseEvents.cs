@@ -3,10 +3,8 @@ using UnityEngine.Events;
 
 namespace game
 {
-    /// <summary>
-    /// The mouse over an object: the engine's mouse messages as events; a right click while the pointer
-    /// is over it.
-    /// </summary>
+    // The mouse over an object: the engine's mouse messages as events; a right click while the pointer is
+    // over it.
     public class MouseEvents : MonoBehaviour
     {
         private bool _isPointerOver;

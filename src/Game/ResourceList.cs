@@ -5,9 +5,7 @@ using UnityEngine;
 
 namespace game
 {
-    /// <summary>
-    /// Amounts of resources by their sprite: a price, an income, the player's stock.
-    /// </summary>
+    // Amounts of resources by their sprite: a price, an income, the player's stock.
     [Serializable]
     public class ResourceList : Dictionary<Sprite, int>
     {
@@ -17,10 +15,8 @@ namespace game
         {
         }
 
-        /// <summary>
-        /// Every base resource, with the given amounts in their order and 0 for the rest: (-20) is 20 food
-        /// less; the player's stock starts as (new int[0]).
-        /// </summary>
+        // Every base resource, with the given amounts in their order and 0 for the rest: (-20) is 20 food
+        // less; the player's stock starts as (new int[0]).
         public ResourceList(params int[] amounts)
         {
             for (var i = 0; i < BaseResources.Length; i++)
@@ -64,9 +60,7 @@ namespace game
             return copy;
         }
 
-        /// <summary>
-        /// Only the base resources float up as income text; items such as keys or spheres do not.
-        /// </summary>
+        // Only the base resources float up as income text; items such as keys or spheres do not.
         public static bool IsNeedShow(Sprite res) => BaseResources.Contains(res);
     }
 

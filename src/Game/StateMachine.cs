@@ -6,9 +6,7 @@ using UnityEngine;
 
 namespace game
 {
-    /// <summary>
-    /// A unit's current state: the state's Tick runs as a coroutine of the unit until another state is set.
-    /// </summary>
+    // A unit's current state: the state's Tick runs as a coroutine of the unit until another state is set.
     public class StateMachine
     {
         private readonly MonoBehaviour _owner;
@@ -50,9 +48,7 @@ namespace game
         }
     }
 
-    /// <summary>
-    /// Nothing to do: a worker waits at home for a target.
-    /// </summary>
+    // Nothing to do: a worker waits at home for a target.
     public class EmptyState : BaseState
     {
     }
@@ -64,10 +60,8 @@ namespace game
         }
     }
 
-    /// <summary>
-    /// Walks the roads to a point after a delay, then calls onArrived. It goes round the points with
-    /// danger unless throughDanger.
-    /// </summary>
+    // Walks the roads to a point after a delay, then calls onArrived. It goes round the points with danger
+    // unless throughDanger.
     public class MoveToPointState : BaseState
     {
         private readonly CharacterController _character;
@@ -108,9 +102,7 @@ namespace game
         }
     }
 
-    /// <summary>
-    /// The gremlin grows to twice its size in a second, then goes back to what it does.
-    /// </summary>
+    // The gremlin grows to twice its size in a second, then goes back to what it does.
     public class EnlargeTransitionState : BaseState
     {
         private const float Duration = 1f;

@@ -20,9 +20,7 @@ namespace game
         void StopWorking();
     }
 
-    /// <summary>
-    /// The game's own movement of a unit on the roads (not the engine's CharacterController).
-    /// </summary>
+    // The game's own movement of a unit on the roads (not the engine's CharacterController).
     public class CharacterController : MonoBehaviour
     {
         public float Speed = 1f;
@@ -34,9 +32,7 @@ namespace game
 
         public StateMachine StateMachine => _stateMachine ?? (_stateMachine = new StateMachine(this));
 
-        /// <summary>
-        /// Where it is on the roads: at first the nearest point.
-        /// </summary>
+        // Where it is on the roads: at first the nearest point.
         public Point CurrentRoadPoint
         {
             get => _roadPoint ? _roadPoint : _roadPoint = CWaypoints.Instance.GetNearPoint(transform.position);
@@ -44,9 +40,7 @@ namespace game
         }
     }
 
-    /// <summary>
-    /// A worker: it walks from the door to its target, works there, and walks back with what its Bag holds.
-    /// </summary>
+    // A worker: it walks from the door to its target, works there, and walks back with what its Bag holds.
     public class Worker : MonoBehaviour, IWorker
     {
         [SerializeField] private E_PEOPLE_TYPE _workerType;

@@ -8,11 +8,9 @@ using UnityEngine.Events;
 
 namespace Interactable
 {
-    /// <summary>
-    /// An object of the level that the player clicks: a building, a tree, an altar, a trap. A left click
-    /// passes if all InteractionAllowedChecks do, and runs HandleInteractionDelegates, or else
-    /// FailedInteractionDelegates. Its states are its StateController's.
-    /// </summary>
+    // An object of the level that the player clicks: a building, a tree, an altar, a trap. A left click
+    // passes if all InteractionAllowedChecks do, and runs HandleInteractionDelegates, or else
+    // FailedInteractionDelegates. Its states are its StateController's.
     public class InteractableObject : MonoBehaviour
     {
         public string Tag;
@@ -109,9 +107,7 @@ namespace Interactable
         }
     }
 
-    /// <summary>
-    /// The picture of an object: it swells a little at a good click and shrinks at a refused one.
-    /// </summary>
+    // The picture of an object: it swells a little at a good click and shrinks at a refused one.
     public class MainImage : MonoBehaviour
     {
         private Vector3 _scale;

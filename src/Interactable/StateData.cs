@@ -7,10 +7,8 @@ using UnityEngine.Events;
 
 namespace Interactable
 {
-    /// <summary>
-    /// One state of an object: its work time, price, income and who works it. A state that E_TIME works
-    /// runs by itself: at once when it comes (autostart), or when started (ManualStart).
-    /// </summary>
+    // One state of an object: its work time, price, income and who works it. A state that E_TIME works runs
+    // by itself: at once when it comes (autostart), or when started (ManualStart).
     [Serializable]
     public class StateData
     {
@@ -40,9 +38,7 @@ namespace Interactable
         public ResourceList Resources = new ResourceList();
     }
 
-    /// <summary>
-    /// What a finished state gives: at once, or in the worker's bag when it is home.
-    /// </summary>
+    // What a finished state gives: at once, or in the worker's bag when it is home.
     [Serializable]
     public class StateIncome
     {
