@@ -1,7 +1,7 @@
 namespace game
 {
-    public interface IEnemy
-    {
-        EnemyConfig Config { get; }
-    }
+	public interface IEnemy
+	{
+		EnemyConfig Config { get; }
+	}
 }

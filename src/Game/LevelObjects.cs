@@ -3,80 +3,80 @@ using UnityEngine;
 
 namespace game
 {
-    public class SpellCycle : MonoBehaviour
-    {
-        public float CycleLength;
-    }
+	public class SpellCycle : MonoBehaviour
+	{
+		public float CycleLength;
+	}
 
-    public class YankeeBuilding : MonoBehaviour
-    {
-        public float WorkCycleLength;
-    }
+	public class YankeeBuilding : MonoBehaviour
+	{
+		public float WorkCycleLength;
+	}
 
-    public class TowerWeapon : MonoBehaviour
-    {
-        public float AttackRadius;
+	public class TowerWeapon : MonoBehaviour
+	{
+		public float AttackRadius;
 
-        public void SetAttackRadius(float radius) => AttackRadius = radius;
-    }
+		public void SetAttackRadius(float radius) => AttackRadius = radius;
+	}
 
-    public class MilitaryTent : MonoBehaviour
-    {
-        public float AttackRadius;
+	public class MilitaryTent : MonoBehaviour
+	{
+		public float AttackRadius;
 
-        public void UpdateAttackRadius(float radius) => AttackRadius = radius;
-    }
+		public void UpdateAttackRadius(float radius) => AttackRadius = radius;
+	}
 
-    // The spell book's buff: while the object is in its buff state, every worker works SpeedPercentBuff
-    // percent faster.
-    public class AddBookBuffState : MonoBehaviour
-    {
-        public string BuffStateName;
-        public float SpeedPercentBuff;
+	// The spell book's buff: while the object is in its buff state, every worker works SpeedPercentBuff
+	// percent faster.
+	public class AddBookBuffState : MonoBehaviour
+	{
+		public string BuffStateName;
+		public float SpeedPercentBuff;
 
-        private bool _isInitialized;
+		private bool _isInitialized;
 
-        private StateController States => GetComponent<StateController>();
+		private StateController States => GetComponent<StateController>();
 
-        private void Start()
-        {
-            Init();
-        }
+		private void Start()
+		{
+			Init();
+		}
 
-        public void Init()
-        {
-            if (_isInitialized)
-            {
-                return;
-            }
-            _isInitialized = true;
-            States.OnNewCurrentState.AddListener(info => SetBuff(info.State.StateName == BuffStateName ? SpeedPercentBuff : 0));
-            States.OnAllStatesFinished.AddListener(() => SetBuff(0));
-        }
+		public void Init()
+		{
+			if (_isInitialized)
+			{
+				return;
+			}
+			_isInitialized = true;
+			States.OnNewCurrentState.AddListener(info => SetBuff(info.State.StateName == BuffStateName ? SpeedPercentBuff : 0));
+			States.OnAllStatesFinished.AddListener(() => SetBuff(0));
+		}
 
-        public void BoostWorktime(float part)
-        {
-            States.GetStateByName(BuffStateName).WorkTime *= 1 + part;
-        }
+		public void BoostWorktime(float part)
+		{
+			States.GetStateByName(BuffStateName).WorkTime *= 1 + part;
+		}
 
-        private static void SetBuff(float percent)
-        {
-            CLevelController.Instance.GetUnitController().GetWorkers().ForEach(w => w.CharacterController.SpeedPercentBuff = percent);
-        }
-    }
+		private static void SetBuff(float percent)
+		{
+			CLevelController.Instance.GetUnitController().GetWorkers().ForEach(w => w.CharacterController.SpeedPercentBuff = percent);
+		}
+	}
 
-    // Counts the upgrades of a building: its first state is to build it, each next state is an upgrade.
-    public class UpgradeCounter : MonoBehaviour
-    {
-        public int UpgradeLevel { get; private set; } = -1;
+	// Counts the upgrades of a building: its first state is to build it, each next state is an upgrade.
+	public class UpgradeCounter : MonoBehaviour
+	{
+		public int UpgradeLevel { get; private set; } = -1;
 
-        private void Awake()
-        {
-            GetComponent<StateController>().OnNewCurrentState.AddListener(info => UpgradeLevel = info.StateIndex - 1);
-        }
-    }
+		private void Awake()
+		{
+			GetComponent<StateController>().OnNewCurrentState.AddListener(info => UpgradeLevel = info.StateIndex - 1);
+		}
+	}
 
-    public class WeatherController : MonoBehaviour
-    {
-    }
+	public class WeatherController : MonoBehaviour
+	{
+	}
 }
