@@ -37,7 +37,7 @@ public class ExampleLevel
         Timer.SilverTime = 120;
         Units = new GameObject("Units").AddComponent<CUnitController>();
         Units.DoorPoint = Door;
-        Units.InitialWorkers.Add(EngineHost.Asset(() => Unit<Worker>("Worker", 2f)));
+        Units.InitialWorkers.Add(EngineHost.Asset(() => Worker<Worker>("Worker", E_PEOPLE_TYPE.E_WORKER)));
 
         var canvas = new GameObject("LevelCanvas");
         canvas.AddComponent<Canvas>();
@@ -98,17 +98,26 @@ public class ExampleLevel
         return obj;
     }
 
+    // A unit with its picture (an animator) under "image".
     public static T Unit<T>(string name, float speed) where T : Component
     {
         var go = new GameObject(name);
         go.AddComponent<CharacterController>().Speed = speed;
+        Child(go, "image").AddComponent<Animator>();
         return go.AddComponent<T>();
+    }
+
+    public static T Worker<T>(string name, E_PEOPLE_TYPE type) where T : Worker
+    {
+        var worker = Unit<T>(name, 2f);
+        EngineHost.SetField(worker, "_workerType", type);
+        return worker;
     }
 
     public static GameObject Child(GameObject parent, string name)
     {
         var child = new GameObject(name);
-        child.transform.SetParent(parent.transform);
+        child.transform.SetParent(parent.transform, false);
         return child;
     }
 

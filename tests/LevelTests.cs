@@ -8,15 +8,17 @@ using UnityEngine.Playables;
 using Xunit;
 
 // The small level of the example, played from the start: boot, profile, level scene.
-public class LevelTests : GameTest
+public abstract class LevelTest : GameTest
 {
-    readonly ExampleLevel L = new ExampleLevel();
+    protected readonly ExampleLevel L = new ExampleLevel();
 
-    CLevelController Level => L.Level;
+    protected CLevelController Level => L.Level;
 
-    Worker Worker => (Worker)L.Units.GetWorkers()[0];
+    protected Worker Worker => (Worker)L.Units.GetWorkers()[0];
 
-    void LoadLevel(Action build = null)
+    protected void AddWorker<T>(string name, E_PEOPLE_TYPE type) where T : Worker => L.Units.InitialWorkers.Add(EngineHost.Asset(() => ExampleLevel.Worker<T>(name, type)));
+
+    protected void LoadLevel(Action build = null)
     {
         StartGame();
         Profiles.CreateProfile("Ann");
@@ -29,15 +31,18 @@ public class LevelTests : GameTest
         EngineHost.Frame();
     }
 
-    void StartLevel(Action build = null)
+    protected void StartLevel(Action build = null)
     {
         LoadLevel(build);
         EngineHost.RunUntil(() => L.Units.GetWorkers().Count > 0);
         EngineHost.Click(null);
     }
 
-    int Held(Sprite res) => Level.GetResourceCount(res);
+    protected int Held(Sprite res) => Level.GetResourceCount(res);
+}
 
+public class LevelTests : LevelTest
+{
     [Fact]
     public void ALevelStartsBehindItsLockAndCutsceneThenGivesWorkersResourcesAndTheDialog()
     {
@@ -80,9 +85,8 @@ public class LevelTests : GameTest
     {
         StartLevel(() => L.Units.InitialWorkers.Add(EngineHost.Asset(() =>
         {
-            var wife = ExampleLevel.Unit<Worker>("Wife", 2);
-            EngineHost.SetField(wife, "_workerType", E_PEOPLE_TYPE.E_WIFE);
-            ExampleLevel.Child(ExampleLevel.Child(wife.gameObject, "image"), "palka_01").SetActive(false);
+            var wife = ExampleLevel.Worker<Hero>("Wife", E_PEOPLE_TYPE.E_WIFE);
+            ExampleLevel.Child(wife.transform.Find("image").gameObject, "palka_01").SetActive(false);
             ExampleLevel.Child(wife.transform.Find("image").gameObject, "palka_02");
             return wife;
         })));
@@ -175,12 +179,7 @@ public class LevelTests : GameTest
             var finished = tree.AddComponent<StateFinishedTrigger>();
             finished.TargetObject = L.Tree;
             finished.OnTriggered.AddListener(finished.ApplyGremlinEnlargedState);
-            L.Units.InitialWorkers.Add(EngineHost.Asset(() =>
-            {
-                var gremlin = ExampleLevel.Unit<Worker>("Gremlin", 2);
-                EngineHost.SetField(gremlin, "_workerType", E_PEOPLE_TYPE.E_GREMLIN);
-                return gremlin;
-            }));
+            AddWorker<Hero>("Gremlin", E_PEOPLE_TYPE.E_GREMLIN);
         });
         var grow = L.Tree.CurrentStateData;
         Assert.Single(L.Tree.StatesApi.GetStates);

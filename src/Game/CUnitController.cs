@@ -13,7 +13,8 @@ namespace game
 		public List<Worker> InitialWorkers = new List<Worker>();
 
 		private readonly List<IWorker> _workers = new List<IWorker>();
-		private readonly List<InteractableObject> _targets = new List<InteractableObject>();
+		private readonly List<CEnemy> _enemies = new List<CEnemy>();
+		private readonly List<Component> _targets = new List<Component>();
 
 		public static CUnitController Instance { get; private set; }
 
@@ -28,7 +29,7 @@ namespace game
 		{
 			foreach (var target in _targets.ToList())
 			{
-				var type = target.CurrentStateData.RequiredWorkers.First().WorkerType;
+				var type = target is CEnemy enemy ? enemy.RequiredWorkerType : ((InteractableObject)target).CurrentStateData.RequiredWorkers.First().WorkerType;
 				var worker = _workers.OfType<Worker>().FirstOrDefault(w => w.WorkerType == type && w.IsFree);
 				if (worker != null)
 				{
@@ -67,6 +68,32 @@ namespace game
 		public void AddWorkerTarget(InteractableObject target)
 		{
 			_targets.Add(target);
+		}
+
+		public void AddWorkerTarget(CEnemy enemy)
+		{
+			_targets.Add(enemy);
+		}
+
+		public List<CEnemy> GetActiveEnemies()
+		{
+			return _enemies;
+		}
+
+		public void AddActiveEnemy(CEnemy enemy)
+		{
+			_enemies.Add(enemy);
+		}
+
+		public void RemoveActiveEnemy(CEnemy enemy)
+		{
+			_enemies.Remove(enemy);
+		}
+
+		// The workers with T within the radius of the centre, on the map's plane.
+		public List<T> GetWorkersInZoneWithInterface<T>(Vector3 center, float radius)
+		{
+			return _workers.Where(w => w is T && ((Vector2)(w.transform.position - center)).magnitude <= radius).Cast<T>().ToList();
 		}
 
 		public void RemoveWorkerTarget(InteractableObject target)

@@ -68,7 +68,8 @@ namespace game
 
     public enum AwardCollectableType
     {
-        CLOCK_X_USAGES
+        CLOCK_X_USAGES,
+        ENEMIES_X_DEFEATED
     }
 
     /// <summary>

@@ -3,5 +3,7 @@ namespace game
 	public interface IEnemy
 	{
 		EnemyConfig Config { get; }
+
+		CharacterController CharacterController { get; }
 	}
 }

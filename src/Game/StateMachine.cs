@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using Interactable;
 using UnityEngine;
 
@@ -82,23 +81,7 @@ namespace game
 		public override IEnumerator Tick()
 		{
 			yield return new WaitForSeconds(_delay);
-			// Where danger blocks every road, the unit waits for one to open.
-			List<Point> path;
-			while ((path = CWaypoints.Instance.GetPath(_character.CurrentRoadPoint, _target, _throughDanger)) == null)
-			{
-				yield return null;
-			}
-			foreach (var point in path)
-			{
-				var to = point.transform.position;
-				while (_character.transform.position != to)
-				{
-					_character.transform.position = Vector3.MoveTowards(_character.transform.position, to, _character.Speed * Time.deltaTime);
-					yield return null;
-				}
-				_character.CurrentRoadPoint = point;
-			}
-			_onArrived?.Invoke();
+			yield return _character.Walk(_target, _throughDanger, _onArrived);
 		}
 	}
 

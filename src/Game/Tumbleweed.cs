@@ -78,6 +78,8 @@ namespace game
 			{
 				hero.StateMachine.SetState(new FightingState(hero, this));
 				_particleSystem.SetActive(true);
+				CheckMarker.SetActive(false);
+				StateMachine.SetState(new TumblewedDetainedState(this, hero, _particleSystem));
 				return;
 			}
 			Debug.LogError("FIGHT BUG OCCURENCE");

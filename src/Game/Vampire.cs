@@ -24,6 +24,7 @@ namespace game
 
 		void Start()
 		{
+			base.Start();
 			Config.OnDeathAnimationFinished.AddListener(()=>
 			{
 				IsBiteCooldown = false;

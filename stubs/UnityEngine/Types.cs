@@ -104,9 +104,32 @@ namespace UnityEngine
         public void Play() => isPlaying = clip != null;
     }
 
+    // Rotation is not kept (Transform): a rotation is only stored.
+    public struct Quaternion
+    {
+        public float x, y, z;
+
+        public static Quaternion Euler(float x, float y, float z) => new Quaternion { x = x, y = y, z = z };
+    }
+
+    // Nothing is animated: an animator keeps the state it was told to play.
+    public class Animator : Behaviour
+    {
+        private string _state;
+
+        public float speed { get; set; } = 1f;
+
+        public void Play(string stateName) => _state = stateName;
+    }
+
     public class Collider : Component { }
 
-    public class SphereCollider : Collider { }
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+
+        public float radius;
+    }
 
     public class TextAsset : Object
     {
@@ -198,5 +221,15 @@ namespace UnityEngine
         }
 
         public RuntimeInitializeLoadType loadType { get; }
+    }
+}
+
+namespace UnityEngine.Serialization
+{
+    // The old name of a serialized field: nothing here is renamed.
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class FormerlySerializedAsAttribute : Attribute
+    {
+        public FormerlySerializedAsAttribute(string oldName) { }
     }
 }

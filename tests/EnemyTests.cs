@@ -1,0 +1,251 @@
+using System.Collections.Generic;
+using System.Linq;
+using game;
+using Interactable;
+using UnityEngine;
+using Xunit;
+
+public class EnemyTests : LevelTest
+{
+    // An enemy of the scene that stands at a point (speed 0), for the hero, with zones of the given radii (0: none).
+    T Enemy<T>(Point at, float threat = 0, float vision = 0) where T : CEnemy
+    {
+        var enemy = ExampleLevel.Unit<T>(typeof(T).Name, 0);
+        enemy.gameObject.AddComponent<MouseEvents>();
+        enemy.transform.position = at.transform.position;
+        EngineHost.SetField(enemy, "_config", new EnemyConfig
+        {
+            CanBeTargetedBy = E_PEOPLE_TYPE.E_HERO, BaseHp = 1, SetTargetPrice = new ResourceList(),
+            ThreatZoneCollider = Zone(enemy, threat), VisionZoneCollider = Zone(enemy, vision)
+        });
+        return enemy;
+    }
+
+    static SphereCollider Zone(Component enemy, float radius)
+    {
+        if (radius == 0)
+        {
+            return null;
+        }
+        var zone = ExampleLevel.Child(enemy.gameObject, "zone").AddComponent<SphereCollider>();
+        zone.radius = radius;
+        return zone;
+    }
+
+    InteractableObject Holder() => EngineHost.Asset(() => ExampleLevel.AddObject("Holder", "holder", L.Door, -1, new StateData { RequiredWorkers = { new RequiredWorker() } }));
+
+    // The worker works at the tree, for long.
+    void WorkAtTheTree()
+    {
+        L.Tree.CurrentStateData.WorkTime = 100;
+        EngineHost.Click(L.Tree.gameObject);
+        Assert.True(EngineHost.RunUntil(() => Worker.StateMachine.CurrentState is WorkingState));
+    }
+
+    bool IsWorkDropped => Worker.Target == null && !L.Tree.GetComponent<WorkerController>().IsWorkInProgress;
+
+    [Fact]
+    public void AClickedEnemyIsFoughtByTheHeroThatComesAndIsDefeated()
+    {
+        Wolf wolf = null;
+        var defeated = new List<IEnemy>();
+        StartLevel(() =>
+        {
+            AddWorker<Hero>("Hero", E_PEOPLE_TYPE.E_HERO);
+            wolf = Enemy<Wolf>(L.Forest);
+            wolf.CharacterController.Speed = 1;
+            wolf.Config.SetTargetPrice = new ResourceList { [L.Food] = 4 };
+            Level.OnEnemyDefeated.AddListener(defeated.Add);
+        });
+        EngineHost.Click(wolf.gameObject);
+        Assert.Equal(10, Held(L.Food));
+        EngineHost.Frame(70);
+        Assert.Contains(wolf, L.Units.GetActiveEnemies());
+        EngineHost.Click(wolf.gameObject);
+        EngineHost.Click(wolf.gameObject);
+        Assert.Equal(6, Held(L.Food));
+        var hero = (Worker)L.Units.GetWorkerByType(E_PEOPLE_TYPE.E_HERO);
+        Assert.Same(wolf, hero.Target);
+        Assert.True(EngineHost.RunUntil(() => hero.StateMachine.CurrentState is FightingState));
+        Assert.True(EngineHost.RunUntil(() => !wolf));
+        Assert.Single(defeated);
+        Assert.Empty(L.Units.GetActiveEnemies());
+        Assert.Equal(1, Profiles.GetCollectable(AwardCollectableType.ENEMIES_X_DEFEATED));
+        Assert.True(EngineHost.RunUntil(() => hero.IsFree));
+    }
+
+    [Fact]
+    public void AWolfChasesAWorkingWorkerThatNoOtherWolfClaimedAndScaresIt()
+    {
+        Wolf first = null, second = null;
+        StartLevel(() =>
+        {
+            first = Enemy<Wolf>(L.Crossing, vision: 10);
+            second = Enemy<Wolf>(L.Door, vision: 10);
+        });
+        EngineHost.Frame(70);
+        first.Freeze(100);
+        second.Freeze(100);
+        WorkAtTheTree();
+        Assert.Same(Worker, first.GetWorkerTarget());
+        Assert.Null(second.GetWorkerTarget());
+        second.ReleaseWorkerTarget(Worker);
+        Assert.Null(second.GetWorkerTarget());
+        Object.Destroy(first.gameObject);
+        EngineHost.Frame();
+        Assert.Same(Worker, second.GetWorkerTarget());
+        second.ReleaseWorkerTarget(Worker);
+        second.CharacterController.Speed = 2;
+        second.GoToMainState();
+        Assert.True(EngineHost.RunUntil(() => IsWorkDropped));
+        Assert.Equal(L.Forest, second.CharacterController.CurrentRoadPoint);
+        second.Freeze(100);
+        WorkAtTheTree();
+        Assert.Same(Worker, second.GetWorkerTarget());
+    }
+
+    [Fact]
+    public void AWerewolfCursesAndScaresTheWorkersInItsZoneAndFreesItsClaimOnReset()
+    {
+        Werewolf werewolf = null, other = null;
+        StartLevel(() =>
+        {
+            werewolf = Enemy<Werewolf>(L.Forest, threat: 1, vision: 10);
+            other = Enemy<Werewolf>(L.Door, vision: 10);
+        });
+        EngineHost.Frame(70);
+        werewolf.Freeze(100);
+        other.Freeze(100);
+        WorkAtTheTree();
+        Assert.Same(Worker, werewolf.GetWorkerTarget());
+        Assert.Null(other.GetWorkerTarget());
+        werewolf.Reset();
+        Assert.Same(Worker, other.GetWorkerTarget());
+        EngineHost.Frame();
+        Assert.True(Worker.CharacterController.HasActiveEffect(typeof(WerewolfEffect)));
+        Assert.IsType<EnemyAnimatedScareState>(werewolf.CharacterController.StateMachine.CurrentState);
+        Assert.True(EngineHost.RunUntil(() => IsWorkDropped));
+    }
+
+    [Fact]
+    public void AVampireInfectsAWorkerItSeesAndFliesItToTheGoblinBase()
+    {
+        Vampire vampire = null;
+        GoblinBase goblins = null;
+        StartLevel(() =>
+        {
+            vampire = Enemy<Vampire>(L.Yard, vision: 10);
+            vampire.CharacterController.Speed = 2;
+            EngineHost.SetField(vampire, "bag", new GameObject("Bag"));
+            goblins = new GameObject("Goblins").AddComponent<GoblinBase>();
+            goblins.transform.position = new Vector3(6, 0, 0);
+        });
+        EngineHost.Click(L.Tree.gameObject);
+        Assert.True(EngineHost.RunUntil(() => Worker.IsInfected));
+        Assert.True(vampire.IsBiteCooldown);
+        Assert.True(EngineHost.RunUntil(() => !vampire, 1200));
+        Assert.Equal(new[] { Worker }, goblins.CapturedWorkers);
+        Assert.Equal(goblins.transform.position, Worker.transform.position);
+        Assert.True(IsWorkDropped);
+    }
+
+    [Fact]
+    public void AScorpionStunsAWorkerInItsZoneUntilItsHolderIsWorked()
+    {
+        StartLevel(() => Enemy<Scorpion>(L.Forest, threat: 1).StunPrefab = Holder());
+        EngineHost.Click(L.Tree.gameObject);
+        Assert.True(EngineHost.RunUntil(() => Worker.StateMachine.CurrentState is WorkerStonedState));
+        Assert.True(IsWorkDropped);
+        var holder = Object.FindObjectsOfType<InteractableObject>().Single(o => o.Tag == "holder");
+        Assert.Equal(Worker.transform.position, holder.transform.position);
+        holder.CurrentStateData.Transition.AddProgress(1);
+        EngineHost.Frame(2);
+        Assert.False(holder);
+        Assert.True(EngineHost.RunUntil(() => Worker.IsFree));
+    }
+
+    [Fact]
+    public void ALivingScrollScaresAWorkerInItsZoneWithItsAnimation()
+    {
+        LivingScroll scroll = null;
+        StartLevel(() => scroll = Enemy<LivingScroll>(L.Crossing, threat: 1));
+        EngineHost.Click(L.Tree.gameObject);
+        Assert.True(EngineHost.RunUntil(() => scroll.CharacterController.StateMachine.CurrentState is EnemyAnimatedScareState));
+        Assert.True(EngineHost.RunUntil(() => IsWorkDropped));
+        Assert.True(EngineHost.RunUntil(() => scroll.CharacterController.StateMachine.CurrentState is EnemyPatrolState));
+    }
+
+    [Fact]
+    public void ASpiritTurnsAWorkerThatItSeesToStone()
+    {
+        StartLevel(() =>
+        {
+            Enemy<Spirit>(L.Yard, vision: 10);
+            Level.StonedInteractablePrefab = Holder();
+        });
+        EngineHost.Click(L.Tree.gameObject);
+        Assert.True(EngineHost.RunUntil(() => Worker.StateMachine.CurrentState is WorkerStonedState));
+        Assert.Single(Object.FindObjectsOfType<InteractableObject>().Where(o => o.Tag == "holder"));
+    }
+
+    [Fact]
+    public void ATumbleweedKicksWorkersHomeAndAFighterHoldsIt()
+    {
+        Tumbleweed tumbleweed = null;
+        var particles = new GameObject("Particles");
+        StartLevel(() =>
+        {
+            AddWorker<Hero>("Hero", E_PEOPLE_TYPE.E_HERO);
+            tumbleweed = Enemy<Tumbleweed>(L.Forest, threat: 1);
+            EngineHost.SetField(tumbleweed, "_particleSystem", particles);
+            tumbleweed.DetentionTime = 1;
+        });
+        EngineHost.Click(L.Tree.gameObject);
+        Assert.True(EngineHost.RunUntil(() => Worker.transform.position == L.Door.transform.position && IsWorkDropped));
+        EngineHost.Frame(70);
+        EngineHost.Click(tumbleweed.gameObject);
+        Assert.True(EngineHost.RunUntil(() => tumbleweed.CharacterController.StateMachine.CurrentState is TumblewedDetainedState));
+        Assert.True(particles.activeSelf && !tumbleweed.CanBeTarget());
+        Assert.True(EngineHost.RunUntil(() => tumbleweed.CanBeTarget()));
+        Assert.IsType<EnemyPatrolState>(tumbleweed.CharacterController.StateMachine.CurrentState);
+    }
+
+    [Fact]
+    public void ALeopardIsOnlyAnActiveEnemyAndAPaperGolemWalksToTheEndOfItsGraph()
+    {
+        Leopard leopard = null;
+        PaperGolem golem = null, idle = null;
+        StartLevel(() =>
+        {
+            leopard = Enemy<Leopard>(L.Door);
+            golem = new GameObject("Golem").AddComponent<PaperGolem>();
+            golem.Speed = 2;
+            golem.gameObject.AddComponent<Graph>().Points.AddRange(new[] { new GraphPoint { Point = new Vector3(2, 0, 0) }, new GraphPoint { Point = new Vector3(2, 1.8f, 0) } });
+            idle = new GameObject("Idle").AddComponent<PaperGolem>();
+        });
+        Assert.Equal(new CEnemy[] { leopard }, L.Units.GetActiveEnemies());
+        Assert.Null(leopard.CharacterController.StateMachine.CurrentState);
+        Assert.IsType<EmptyState>(idle.StateMachine.CurrentState);
+        Assert.True(EngineHost.RunUntil(() => golem.transform.position == L.Yard.transform.position));
+    }
+
+    [Fact]
+    public void TheFreezeSpellStopsEveryActiveEnemyForTheCastDuration()
+    {
+        Wolf wolf = null;
+        FreezeEnemiesSpell spell = null;
+        StartLevel(() =>
+        {
+            wolf = Enemy<Wolf>(L.Forest);
+            var altar = ExampleLevel.AddObject("Altar", "altar", L.Yard, -1, new StateData { StateName = "cast_duration", WorkTime = 2, RequiredWorkers = { new RequiredWorker() } });
+            spell = altar.gameObject.AddComponent<FreezeEnemiesSpell>();
+        });
+        EngineHost.Frame(70);
+        spell.Activate();
+        Assert.IsType<EnemyFrozenState>(wolf.CharacterController.StateMachine.CurrentState);
+        EngineHost.Frame(110);
+        Assert.IsType<EnemyFrozenState>(wolf.CharacterController.StateMachine.CurrentState);
+        EngineHost.Frame(20);
+        Assert.IsType<WolfBehaviorState>(wolf.CharacterController.StateMachine.CurrentState);
+    }
+}
