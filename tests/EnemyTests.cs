@@ -248,4 +248,178 @@ public class EnemyTests : LevelTest
         EngineHost.Frame(20);
         Assert.IsType<WolfBehaviorState>(wolf.CharacterController.StateMachine.CurrentState);
     }
+
+    [Fact]
+    public void AGoblinWaitsThenScaresAndAHeroHoldsItTillItRunsHome()
+    {
+        GoblinThief goblin = null;
+        int scared = 0;
+        StartLevel(() =>
+        {
+            AddWorker<Hero>("Hero", E_PEOPLE_TYPE.E_HERO);
+            goblin = Enemy<GoblinThief>(L.Forest, threat: 1);
+            goblin.gameObject.AddComponent<Collider>();
+            (goblin.InitialDelay, goblin.CycleCooldown, goblin.DetentionTime) = (3, 5, 1);
+            goblin.OnGoblinScared.AddListener(() => scared++);
+        });
+        WorkAtTheTree();
+        EngineHost.Frame(60);
+        Assert.IsType<GoblinThiefWaitState>(goblin.CharacterController.StateMachine.CurrentState);
+        Assert.True(EngineHost.RunUntil(() => IsWorkDropped));
+        EngineHost.Click(goblin.gameObject);
+        Assert.True(EngineHost.RunUntil(() => goblin.CharacterController.StateMachine.CurrentState is GoblinDetainedState));
+        Assert.False(goblin.collider.enabled);
+        Assert.True(EngineHost.RunUntil(() => scared == 1));
+        Assert.True(EngineHost.RunUntil(() => goblin.CharacterController.StateMachine.CurrentState is GoblinThiefWaitState));
+        Assert.True(goblin.collider.enabled && goblin.FirstDelayPassed);
+        Assert.Equal(L.Forest, goblin.CharacterController.CurrentRoadPoint);
+    }
+
+    [Fact]
+    public void APumpkinHeadWakesAtItsTriggerThenPoisonsAndIsTargetedOnlyWithItsResource()
+    {
+        PumpkinHead pumpkin = null;
+        int woken = 0;
+        StartLevel(() =>
+        {
+            AddWorker<Hero>("Hero", E_PEOPLE_TYPE.E_HERO);
+            pumpkin = Enemy<PumpkinHead>(L.Forest, threat: 1);
+            pumpkin.gameObject.AddComponent<GameEventTrigger>();
+            pumpkin.PropertyBlockHolder = pumpkin.gameObject.AddComponent<PropertyBlockHolder>();
+            pumpkin.Interaction = pumpkin.gameObject.AddComponent<InteractionController>();
+            (pumpkin.HiddenTex, pumpkin.ActiveTex) = (new Texture2D(), new Texture2D());
+            (pumpkin.StartWithTrigger, pumpkin.StartDuration, pumpkin.AdditionalEffect) = (true, 1, PumpkinHead.PumpkinHeadAdditionalEffect.POISON);
+            ExampleLevel.Child(pumpkin.gameObject, "poison_puff").AddComponent<ParticleSystem>();
+            pumpkin.Config.SpecialRequirementsSprite = new Sprite();
+            pumpkin.Config.SetTargetPrice = new ResourceList { [L.Food] = 2 };
+            pumpkin.OnWakeUp.AddListener(() => woken++);
+        });
+        EngineHost.Frame(70);
+        Assert.Same(pumpkin.HiddenTex, pumpkin.PropertyBlockHolder.MainTex);
+        Assert.Equal(0, pumpkin.CharacterController.Animator.speed);
+        pumpkin.GetComponent<GameEventTrigger>().OnTriggerActivated.Invoke();
+        EngineHost.Frame(62);
+        Assert.Same(pumpkin.ActiveTex, pumpkin.PropertyBlockHolder.MainTex);
+        Assert.Equal(1, woken);
+        EngineHost.Click(L.Tree.gameObject);
+        Assert.True(EngineHost.RunUntil(() => Worker.CharacterController.HasActiveEffect(typeof(SlowEffect))));
+        Assert.True(pumpkin.transform.Find("poison_puff").GetComponent<ParticleSystem>().isPlaying);
+        EngineHost.Click(pumpkin.gameObject);
+        Assert.False(pumpkin.IsStopped);
+        Level.AddResources(new ResourceList { [pumpkin.Config.SpecialRequirementsSprite] = 1 });
+        EngineHost.Click(pumpkin.gameObject);
+        Assert.True(pumpkin.IsStopped);
+        Assert.Equal(8, Held(L.Food));
+    }
+
+    [Fact]
+    public void AMummyBlocksTheNearestFreeBuildingThatNoOtherMummyHolds()
+    {
+        Mummy first = null, second = null;
+        YankeeBuilding mill = null;
+        StartLevel(() =>
+        {
+            first = Enemy<Mummy>(L.Crossing);
+            first.CharacterController.Speed = 2;
+            second = Enemy<Mummy>(L.Door);
+            mill = new GameObject("Mill").AddComponent<YankeeBuilding>();
+            mill.ResourcesDropPoint.Point = L.Yard;
+        });
+        Assert.True(EngineHost.RunUntil(() => mill.IsBlocked));
+        Assert.Equal(L.Yard, first.CharacterController.CurrentRoadPoint);
+        Assert.Null(second.SetBuildingTarget());
+        first.Freeze(10);
+        Assert.False(mill.IsBlocked);
+        Assert.Same(mill, second.SetBuildingTarget());
+    }
+
+    [Fact]
+    public void ASuccubusCharmsTheWorkersThatItSeesAfterItsCastAndItsBonusPause()
+    {
+        Succubus succubus = null;
+        StartLevel(() =>
+        {
+            Profiles.ActivateBonus(BonusTypes.SUCCUBUS_CHARM_SPEED_DOWN);
+            succubus = Enemy<Succubus>(L.Yard, vision: 10);
+            succubus.CharmCastingTime = 1;
+        });
+        EngineHost.Frame(4 * 60);
+        Assert.Empty(succubus.CharmedWorkers);
+        EngineHost.Frame(70);
+        Assert.Equal(new IWorker[] { Worker }, succubus.CharmedWorkers);
+        Assert.IsType<WorkerAnimationWaitState>(Worker.StateMachine.CurrentState);
+        succubus.Reset();
+        Assert.Empty(succubus.CharmedWorkers);
+    }
+
+    [Fact]
+    public void APenguinShowsItsRadarUnderTheMouseAndScaresAWorkerInReach()
+    {
+        Penguin penguin = null;
+        StartLevel(() =>
+        {
+            penguin = Enemy<Penguin>(L.Forest);
+            ExampleLevel.Child(penguin.gameObject, "radar_image").AddComponent<SpriteRenderer>().sprite = new Sprite();
+            penguin.AttackRadius = 1;
+        });
+        EngineHost.Frame(70);
+        var radar = penguin.transform.Find("radar_image").gameObject;
+        Assert.Equal(new Vector3(2, 2, 1), radar.transform.localScale);
+        EngineHost.Click(penguin.gameObject, 1);
+        Assert.True(radar.activeSelf);
+        EngineHost.Click(null, 1);
+        Assert.False(radar.activeSelf);
+        EngineHost.Click(L.Tree.gameObject);
+        Assert.True(EngineHost.RunUntil(() => IsWorkDropped));
+        Assert.True(Worker.transform.position.x > 2.5f);
+    }
+
+    [Fact]
+    public void AShroomScaresTheWorkersInItsZone()
+    {
+        StartLevel(() => Enemy<Shroom>(L.Forest, threat: 1));
+        EngineHost.Click(L.Tree.gameObject);
+        Assert.True(EngineHost.RunUntil(() => IsWorkDropped));
+    }
+
+    [Fact]
+    public void TheTigerBossBurnsInTheWifesTrapIsFoughtWhileItBurnsAndRunsOffWhenDefeated()
+    {
+        TigerBoss boss = null;
+        GameObject fire = null, timer = null, end = null;
+        int traps = 0;
+        StartLevel(() =>
+        {
+            AddWorker<Hero>("Wife", E_PEOPLE_TYPE.E_WIFE);
+            AddWorker<Hero>("Hero", E_PEOPLE_TYPE.E_HERO);
+            boss = Enemy<TigerBoss>(L.Forest);
+            boss.Config.CanBeTargetedBy = E_PEOPLE_TYPE.E_WIFE;
+            boss.Config.SpecialRequirementsSprite = L.Gold;
+            (fire, timer, end) = (new GameObject("Fire"), new GameObject("Timer"), ExampleLevel.Child(L.Yard.gameObject, "End"));
+            timer.AddComponent<CountDownTimer>();
+            EngineHost.SetField(boss, "fireBlock", fire.transform);
+            EngineHost.SetField(boss, "timer", timer.GetComponent<CountDownTimer>());
+            EngineHost.SetField(boss, "onDeathPoint", end.transform);
+            EngineHost.SetField(boss, "timeOnFire", 3f);
+            boss.OnFireTrapActivated.AddListener(() => traps++);
+        });
+        var hero = L.Units.GetWorkerByType(E_PEOPLE_TYPE.E_HERO);
+        boss.ClearSpecialRec();
+        Assert.Null(boss.Config.SpecialRequirementsSprite);
+        boss.SetSpecialRec();
+        Assert.Same(L.Gold, boss.Config.SpecialRequirementsSprite);
+        EngineHost.Frame(70);
+        boss.OnWorkerArrived(hero);
+        Assert.IsType<MoveToPointState>(hero.StateMachine.CurrentState);
+        EngineHost.Click(boss.gameObject);
+        Assert.True(EngineHost.RunUntil(() => traps == 1));
+        Assert.True(fire.activeSelf && timer.activeSelf);
+        Assert.Equal(E_PEOPLE_TYPE.E_TIME, boss.RequiredWorkerType);
+        boss.CharacterController.Speed = 1;
+        boss.OnWorkerArrived(hero);
+        Assert.IsType<FightingState>(hero.StateMachine.CurrentState);
+        Assert.True(EngineHost.RunUntil(() => boss.transform.position == L.Yard.transform.position));
+        Assert.False(fire.activeSelf || timer.activeSelf);
+        Assert.Empty(L.Units.GetActiveEnemies());
+    }
 }

@@ -91,7 +91,7 @@ namespace game
 		}
 
 		// Scares the scareable workers in the threat zone.
-		protected void ScareWorkers()
+		protected internal void ScareWorkers()
 		{
 			var zone = Config.ThreatZoneCollider;
 			if (zone != null)
@@ -101,7 +101,7 @@ namespace game
 		}
 
 		// The workers in the vision zone that have T.
-		protected List<IWorker> GetVisibleWorkersWithInterface<T>()
+		protected internal List<IWorker> GetVisibleWorkersWithInterface<T>()
 		{
 			var zone = Config.VisionZoneCollider;
 			return zone == null ? new List<IWorker>() : UnitController.GetWorkersInZoneWithInterface<T>(zone.transform.TransformPoint(zone.center), zone.radius).Cast<IWorker>().ToList();

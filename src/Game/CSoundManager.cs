@@ -8,10 +8,17 @@ namespace game
     public class CSoundManager
     {
         private readonly AudioSource _music;
+        private readonly AudioSource _sounds;
 
         public CSoundManager(GameObject owner)
         {
             _music = AttachSfxAudioSource(owner);
+            _sounds = AttachSfxAudioSource(owner);
+        }
+
+        public void PlayOneShotSound(AudioClip clip)
+        {
+            _sounds.PlayOneShot(clip);
         }
 
         public AudioSource AttachSfxAudioSource(GameObject go)

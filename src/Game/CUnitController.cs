@@ -90,6 +90,11 @@ namespace game
 			_enemies.Remove(enemy);
 		}
 
+		public List<IWorker> GetWorkersInZone(Vector3 center, float radius, E_PEOPLE_TYPE type)
+		{
+			return GetWorkersInZoneWithInterface<IWorker>(center, radius).FindAll(w => w.WorkerType == type);
+		}
+
 		// The workers with T within the radius of the centre, on the map's plane.
 		public List<T> GetWorkersInZoneWithInterface<T>(Vector3 center, float radius)
 		{

@@ -53,9 +53,9 @@ namespace game
 			}
 		}
 
-		// The fewest points from one to the other, both included, by the roads that no danger blocks (or by
-		// any road, throughDanger); null if there is none.
-		public List<Point> GetPath(Point from, Point to, bool throughDanger = false)
+		// The fewest points from one to the other, both included, by any road (or by the roads that no danger
+		// blocks, throughDanger false); null if there is none.
+		public List<Point> GetPath(Point from, Point to, bool throughDanger = true)
 		{
 			var previous = Search(from, throughDanger);
 			if (!previous.ContainsKey(to))

@@ -230,4 +230,238 @@ namespace game
 			_enemy.GoToMainState();
 		}
 	}
+
+	// The goblin waits, InitialDelay the first time and CycleCooldown after, then goes about.
+	public class GoblinThiefWaitState : BaseState
+	{
+		private readonly GoblinThief _goblin;
+
+		public GoblinThiefWaitState(GoblinThief goblin)
+		{
+			_goblin = goblin;
+		}
+
+		public override IEnumerator Tick()
+		{
+			yield return new WaitForSeconds(_goblin.FirstDelayPassed ? _goblin.CycleCooldown : _goblin.InitialDelay);
+			_goblin.FirstDelayPassed = true;
+			_goblin.CharacterController.StateMachine.SetState(new EnemyPatrolState(_goblin));
+		}
+	}
+
+	// A hero holds the goblin for its DetentionTime; then the goblin panics and the hero goes home.
+	public class GoblinDetainedState : BaseState
+	{
+		private readonly GoblinThief _goblin;
+		private readonly IWorker _hero;
+
+		public GoblinDetainedState(GoblinThief goblin, IWorker hero)
+		{
+			_goblin = goblin;
+			_hero = hero;
+		}
+
+		public override void OnStateEnter()
+		{
+			_hero.StateMachine.SetState(new FightingState(_hero, _goblin));
+		}
+
+		public override IEnumerator Tick()
+		{
+			yield return new WaitForSeconds(_goblin.DetentionTime);
+			_goblin.OnGoblinScared.Invoke();
+			_goblin.CharacterController.StateMachine.SetState(new GoblinThiefPanicState(_goblin));
+		}
+
+		public override void OnStateExit()
+		{
+			_hero.ToDefaultState();
+		}
+	}
+
+	// The goblin runs back to its start point, where it can be held again, and waits.
+	public class GoblinThiefPanicState : BaseState
+	{
+		private readonly GoblinThief _goblin;
+
+		public GoblinThiefPanicState(GoblinThief goblin)
+		{
+			_goblin = goblin;
+		}
+
+		public override IEnumerator Tick()
+		{
+			yield return _goblin.CharacterController.Walk(_goblin.StartPoint, true, null);
+			_goblin.collider.enabled = true;
+			_goblin.GoToMainState();
+		}
+	}
+
+	// The pumpkin head is awake: after StartDuration it is activated; it walks about until it is stopped.
+	public class PumpkinHeadBehaviourState : EnemyPatrolState
+	{
+		private readonly PumpkinHead _pumpkin;
+
+		public PumpkinHeadBehaviourState(PumpkinHead pumpkin) : base(pumpkin)
+		{
+			_pumpkin = pumpkin;
+		}
+
+		public override IEnumerator Tick()
+		{
+			_pumpkin.Interaction.IsInteractionDisabled = false;
+			_pumpkin.CharacterController.Animator.speed = 1f;
+			if (!_pumpkin.IsActivated)
+			{
+				yield return new WaitForSeconds(_pumpkin.StartDuration);
+				_pumpkin.PropertyBlockHolder.MainTex = _pumpkin.ActiveTex;
+				_pumpkin.IsActivated = true;
+				_pumpkin.OnWakeUp.Invoke();
+			}
+			while (!_pumpkin.IsStopped)
+			{
+				yield return Step();
+				yield return null;
+			}
+		}
+	}
+
+	// The mummy claims a building, goes to it and blocks it; it lets it go when it leaves.
+	public class MummyBehaviorState : EnemyPatrolState
+	{
+		private readonly Mummy _mummy;
+		private YankeeBuilding _building;
+
+		public MummyBehaviorState(Mummy mummy) : base(mummy)
+		{
+			_mummy = mummy;
+		}
+
+		public override IEnumerator Tick()
+		{
+			while ((_building = _mummy.SetBuildingTarget()) == null)
+			{
+				yield return Step();
+				yield return null;
+			}
+			yield return _mummy.CharacterController.Walk(_building.ResourcesDropPoint.Point, true, null);
+			_building.IsBlocked = true;
+		}
+
+		public override void OnStateExit()
+		{
+			if (_building != null)
+			{
+				_building.IsBlocked = false;
+				_mummy.ReleaseBuildingTarget(_building);
+			}
+		}
+	}
+
+	// The succubus casts its charm (CharmCastingTime, and the bonus's pause), then charms the workers that
+	// it sees: they stand still.
+	public class SuccubusBehaviorState : BaseState
+	{
+		private readonly Succubus _succubus;
+
+		public SuccubusBehaviorState(Succubus succubus)
+		{
+			_succubus = succubus;
+		}
+
+		public override IEnumerator Tick()
+		{
+			while (true)
+			{
+				yield return new WaitForSeconds(_succubus.CharmCastingTime + CLevelController.Instance.BonusesController.GetSuccubusAnimationPause());
+				foreach (var worker in _succubus.GetVisibleWorkersWithInterface<IWorker>().Where(w => !_succubus.CharmedWorkers.Contains(w)))
+				{
+					_succubus.CharmedWorkers.Add(worker);
+					((Worker)worker).DropWork();
+					worker.StateMachine.SetState(new WorkerAnimationWaitState(worker));
+				}
+			}
+		}
+	}
+
+	// Every SearchTimeout the penguin looks for a worker within AttackRadius and attacks it: at
+	// AttackAnimationAttackMark of the attack the worker is scared.
+	public class PenguinBehaviorState : BaseState
+	{
+		private readonly Penguin _penguin;
+
+		public PenguinBehaviorState(Penguin penguin)
+		{
+			_penguin = penguin;
+		}
+
+		public override IEnumerator Tick()
+		{
+			while (true)
+			{
+				yield return new WaitForSeconds(_penguin.SearchTimeout);
+				var worker = CLevelController.Instance.GetUnitController().GetWorkersInZoneWithInterface<IScare>(_penguin.transform.position, _penguin.AttackRadius).Find(w => w.CanBeScared);
+				if (worker != null)
+				{
+					_penguin.CharacterController.Animator.Play("attack");
+					yield return new WaitForSeconds(_penguin.AttackAnimationAttackMark);
+					if (worker.CanBeScared)
+					{
+						worker.ScareMe();
+					}
+				}
+			}
+		}
+	}
+
+	public class ShroomBehaviorState : BaseState
+	{
+		private readonly Shroom _shroom;
+
+		public ShroomBehaviorState(Shroom shroom)
+		{
+			_shroom = shroom;
+		}
+
+		public override IEnumerator Tick()
+		{
+			while (true)
+			{
+				_shroom.ScareWorkers();
+				yield return null;
+			}
+		}
+	}
+
+	// The tiger boss burns in the wife's fire trap for its time, with the fire block and the timer shown;
+	// the wife goes home.
+	public class TigerBossOnFireState : BaseState
+	{
+		private readonly TigerBoss _boss;
+		private readonly IWorker _wife;
+		private readonly float _time;
+		private readonly Transform _fireBlock;
+		private readonly CountDownTimer _timer;
+
+		public TigerBossOnFireState(TigerBoss boss, IWorker wife, float time, Transform fireBlock, CountDownTimer timer)
+		{
+			_boss = boss;
+			_wife = wife;
+			_time = time;
+			_fireBlock = fireBlock;
+			_timer = timer;
+		}
+
+		public override IEnumerator Tick()
+		{
+			_fireBlock.gameObject.SetActive(true);
+			_timer.gameObject.SetActive(true);
+			_timer.StartTimer(_time);
+			_wife.ToDefaultState();
+			yield return new WaitForSeconds(_time);
+			_fireBlock.gameObject.SetActive(false);
+			_timer.gameObject.SetActive(false);
+			_boss.GoToMainState();
+		}
+	}
 }

@@ -1,5 +1,7 @@
+using System;
 using Interactable;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace game
 {
@@ -11,6 +13,21 @@ namespace game
 	public class YankeeBuilding : MonoBehaviour
 	{
 		public float WorkCycleLength;
+		public bool IsBlocked;
+		public DropPoint ResourcesDropPoint = new DropPoint();
+	}
+
+	// Where a building's resources are dropped, on the roads.
+	[Serializable]
+	public class DropPoint
+	{
+		public Point Point;
+	}
+
+	// Fires OnTriggerActivated when the level's designer makes it.
+	public class GameEventTrigger : MonoBehaviour
+	{
+		public UnityEvent OnTriggerActivated { get; } = new UnityEvent();
 	}
 
 	public class TowerWeapon : MonoBehaviour

@@ -1,3 +1,4 @@
+using Interactable;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -31,7 +32,10 @@ namespace game
 
 		private void OnMouseDown()
 		{
-			OnMouseLeftDownInteraction.Invoke();
+			if (GetComponent<InteractionController>()?.IsInteractionDisabled != true)
+			{
+				OnMouseLeftDownInteraction.Invoke();
+			}
 		}
 
 		private void Update()

@@ -58,6 +58,17 @@ namespace game
 		public bool IsActive => Time.time < _endTime;
 	}
 
+	// The unit walks Value percent slower.
+	public class SlowEffect : CharacterEffect
+	{
+		public readonly float Value;
+
+		public SlowEffect(CharacterController target, float duration, float value) : base(target, duration)
+		{
+			Value = value;
+		}
+	}
+
 	public class WerewolfEffect : CharacterEffect
 	{
 		public WerewolfEffect(CharacterController target, float duration) : base(target, duration)
@@ -107,7 +118,8 @@ namespace game
 				var to = point.transform.position;
 				while (transform.position != to)
 				{
-					transform.position = Vector3.MoveTowards(transform.position, to, Speed * Time.deltaTime);
+					var slow = _effects.OfType<SlowEffect>().Where(e => e.IsActive).Sum(e => e.Value);
+					transform.position = Vector3.MoveTowards(transform.position, to, Speed * (1 - slow / 100) * Time.deltaTime);
 					yield return null;
 					if (walk != _walk)
 					{
@@ -180,12 +192,12 @@ namespace game
 
 		public bool IsFree => StateMachine.CurrentState is EmptyState;
 
-		// Enemies reach only a worker that has work: on its way to it, or at it.
-		public bool CanBeScared => Target != null;
+		// Enemies reach only a worker that has work at an object: on its way to it, or at it.
+		public bool CanBeScared => Target is InteractableObject;
 
-		public bool CanBeStunned => Target != null;
+		public bool CanBeStunned => Target is InteractableObject;
 
-		public bool CanBeInfected => Target != null && !IsInfected;
+		public bool CanBeInfected => Target is InteractableObject && !IsInfected;
 
 		public bool IsInfected => Time.time < _infectedUntil;
 

@@ -133,4 +133,10 @@ namespace Interactable
     public interface IWorkerController
     {
     }
+
+    // Switches the mouse off for its object (MouseEvents).
+    public class InteractionController : MonoBehaviour
+    {
+        public bool IsInteractionDisabled { get; set; }
+    }
 }

@@ -196,6 +196,10 @@ namespace UnityEngine
 
         public Vector3 up => Vector3.up;
 
+        public int childCount => Children.Count;
+
+        public Transform GetChild(int index) => Children[index];
+
         public Vector3 TransformPoint(Vector3 point) => position + Vector3.Scale(lossyScale, point);
 
         private static Vector3 Inverse(Vector3 v) => new Vector3(1f / v.x, 1f / v.y, 1f / v.z);

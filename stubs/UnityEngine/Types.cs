@@ -82,6 +82,13 @@ namespace UnityEngine
         public float r, g, b, a;
 
         public static Color blue => new Color { b = 1f, a = 1f };
+
+        public static Color gray => new Color { r = 0.5f, g = 0.5f, b = 0.5f, a = 1f };
+    }
+
+    public struct Bounds
+    {
+        public Vector3 size { get; set; }
     }
 
     public class Texture : Object { }
@@ -89,8 +96,11 @@ namespace UnityEngine
     // A blank placeholder: the art is not here.
     public class Texture2D : Texture { }
 
-    // Blank placeholders too: a sprite or a clip is known by its name.
-    public class Sprite : Object { }
+    // Blank placeholders too: a sprite (one unit square) or a clip is known by its name.
+    public class Sprite : Object
+    {
+        public Bounds bounds => new Bounds { size = Vector3.one };
+    }
 
     public class AudioClip : Object { }
 
@@ -102,6 +112,58 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
 
         public void Play() => isPlaying = clip != null;
+
+        public void PlayOneShot(AudioClip clip) => isPlaying = clip != null;
+    }
+
+    public static class Shader
+    {
+        public static int PropertyToID(string name) => name.GetHashCode();
+    }
+
+    // Nothing is drawn: a renderer keeps the properties that it is given, and a sprite renderer its sprite.
+    public class MaterialPropertyBlock
+    {
+        internal readonly Dictionary<int, object> Values = new Dictionary<int, object>();
+
+        public void SetTexture(int nameID, Texture value) => Values[nameID] = value;
+
+        public void SetColor(int nameID, Color value) => Values[nameID] = value;
+
+        public Texture GetTexture(int nameID) => Values.TryGetValue(nameID, out var value) ? (Texture)value : null;
+
+        public Color GetColor(int nameID) => Values.TryGetValue(nameID, out var value) ? (Color)value : default;
+    }
+
+    public class Renderer : Component
+    {
+        private readonly MaterialPropertyBlock _block = new MaterialPropertyBlock();
+
+        public void GetPropertyBlock(MaterialPropertyBlock properties) => Copy(_block, properties);
+
+        public void SetPropertyBlock(MaterialPropertyBlock properties) => Copy(properties, _block);
+
+        private static void Copy(MaterialPropertyBlock from, MaterialPropertyBlock to)
+        {
+            to.Values.Clear();
+            foreach (var pair in from.Values)
+            {
+                to.Values[pair.Key] = pair.Value;
+            }
+        }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+    }
+
+    // Nothing is shown: a particle system keeps whether it was played.
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+
+        public void Play() => isPlaying = true;
     }
 
     // Rotation is not kept (Transform): a rotation is only stored.
@@ -122,7 +184,10 @@ namespace UnityEngine
         public void Play(string stateName) => _state = stateName;
     }
 
-    public class Collider : Component { }
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+    }
 
     public class SphereCollider : Collider
     {
