@@ -84,7 +84,7 @@ public class ExampleLevel
     public static InteractableObject AddObject(string name, string tag, Point point, int cycleIndex, params StateData[] states)
     {
         var go = new GameObject(name);
-        go.transform.position = point.transform.position;
+        go.transform.position = point ? point.transform.position : Vector3.zero;
         var obj = go.AddComponent<InteractableObject>();
         obj.Tag = tag;
         obj.NameTitle = name;

@@ -7,31 +7,6 @@ using Xunit;
 
 public class EnemyTests : LevelTest
 {
-    // An enemy of the scene that stands at a point (speed 0), for the hero, with zones of the given radii (0: none).
-    T Enemy<T>(Point at, float threat = 0, float vision = 0) where T : CEnemy
-    {
-        var enemy = ExampleLevel.Unit<T>(typeof(T).Name, 0);
-        enemy.gameObject.AddComponent<MouseEvents>();
-        enemy.transform.position = at.transform.position;
-        EngineHost.SetField(enemy, "_config", new EnemyConfig
-        {
-            CanBeTargetedBy = E_PEOPLE_TYPE.E_HERO, BaseHp = 1, SetTargetPrice = new ResourceList(),
-            ThreatZoneCollider = Zone(enemy, threat), VisionZoneCollider = Zone(enemy, vision)
-        });
-        return enemy;
-    }
-
-    static SphereCollider Zone(Component enemy, float radius)
-    {
-        if (radius == 0)
-        {
-            return null;
-        }
-        var zone = ExampleLevel.Child(enemy.gameObject, "zone").AddComponent<SphereCollider>();
-        zone.radius = radius;
-        return zone;
-    }
-
     InteractableObject Holder() => EngineHost.Asset(() => ExampleLevel.AddObject("Holder", "holder", L.Door, -1, new StateData { RequiredWorkers = { new RequiredWorker() } }));
 
     // The worker works at the tree, for long.

@@ -39,6 +39,31 @@ public abstract class LevelTest : GameTest
     }
 
     protected int Held(Sprite res) => Level.GetResourceCount(res);
+
+    // An enemy of the scene that stands at a point (speed 0), for the hero, with zones of the given radii (0: none).
+    protected T Enemy<T>(Point at, float threat = 0, float vision = 0) where T : CEnemy
+    {
+        var enemy = ExampleLevel.Unit<T>(typeof(T).Name, 0);
+        enemy.gameObject.AddComponent<MouseEvents>();
+        enemy.transform.position = at.transform.position;
+        EngineHost.SetField(enemy, "_config", new EnemyConfig
+        {
+            CanBeTargetedBy = E_PEOPLE_TYPE.E_HERO, BaseHp = 1, SetTargetPrice = new ResourceList(),
+            ThreatZoneCollider = Zone(enemy, threat), VisionZoneCollider = Zone(enemy, vision)
+        });
+        return enemy;
+    }
+
+    protected static SphereCollider Zone(Component enemy, float radius)
+    {
+        if (radius == 0)
+        {
+            return null;
+        }
+        var zone = ExampleLevel.Child(enemy.gameObject, "zone").AddComponent<SphereCollider>();
+        zone.radius = radius;
+        return zone;
+    }
 }
 
 public class LevelTests : LevelTest

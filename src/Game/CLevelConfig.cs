@@ -22,6 +22,7 @@ namespace game
         public UnityEvent StartLevelEvent = new UnityEvent();
         public UnityEvent EndLevelEvent = new UnityEvent();
         public List<WeatherCycle> WeatherCycles = new List<WeatherCycle>();
+        public List<EquipmentBonus> EquipmentBonuses = new List<EquipmentBonus>();
 
         // The highest upgrade level of each E_UPGRADE_TYPE, by its value.
         public int[] MaxUpgradeLevels = new int[0];
@@ -49,5 +50,22 @@ namespace game
     public class Dialog
     {
         public List<string> Phrases = new List<string>();
+    }
+
+    // A hero's equipment bonus: it changes the level when the level starts, while the equipment is active.
+    public abstract class EquipmentBonus : ScriptableObject
+    {
+        public abstract void ApplyBonuses(IPlayerProfile Profile);
+    }
+
+    // Brings its enemy into the level once the level has started.
+    public class EnemySpawnPoint : MonoBehaviour
+    {
+        public GameObject EnemyPrefab;
+
+        private void Start()
+        {
+            CLevelController.Instance.OnLevelStarted.AddListener(() => Instantiate(EnemyPrefab).transform.position = transform.position);
+        }
     }
 }

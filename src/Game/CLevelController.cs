@@ -432,6 +432,7 @@ namespace game
             // Bonuses are applied before the start coroutine, so income added during the level
             // start already sees them.
             BonusesController.ApplyBonuses();
+            _levelConfig.EquipmentBonuses.ForEach(bonus => bonus.ApplyBonuses(_gameController.Profile));
             StartCoroutine(LevelStartCoroutine());
         }
 

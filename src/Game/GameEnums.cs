@@ -47,6 +47,12 @@ namespace game
 
     public enum EquipmentBonuses
     {
+        None,
+        ANTI_SPELL_AURA_REDUCE,
+        ANVIL_SPEED_UP,
+        ATTACK_PRICE_REDUCE,
+        BIG_GREMLIN_DESTROY_STONE,
+        PRESS_BUTTON_FREE
     }
 
     public enum AwardType

@@ -13,6 +13,8 @@ namespace game
 
         bool IsBonusActive(BonusTypes type);
 
+        bool isEquipmentActive(EquipmentBonuses type);
+
         bool CheckAchivmentDonRepeat(int currentLevel);
     }
 }

@@ -119,7 +119,8 @@ namespace game
 				while (transform.position != to)
 				{
 					var slow = _effects.OfType<SlowEffect>().Where(e => e.IsActive).Sum(e => e.Value);
-					transform.position = Vector3.MoveTowards(transform.position, to, Speed * (1 - slow / 100) * Time.deltaTime);
+					var speed = Speed + CLevelController.Instance.BonusesController.GetCharacterSpeedBonus(this);
+					transform.position = Vector3.MoveTowards(transform.position, to, speed * (1 - slow / 100) * Time.deltaTime);
 					yield return null;
 					if (walk != _walk)
 					{

@@ -196,6 +196,16 @@ namespace UnityEngine
         public float radius;
     }
 
+    public class ScriptableObject : Object { }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class CreateAssetMenuAttribute : Attribute
+    {
+        public string menuName { get; set; }
+
+        public string fileName { get; set; }
+    }
+
     public class TextAsset : Object
     {
         public string text { get; internal set; }
