@@ -74,20 +74,24 @@ namespace game
 		// only with includeTarget.
 		public Point GetRoadDangerousPoint(Point from, Point to, bool includeTarget = false)
 		{
-			return GetPath(from, to, true)?.Skip(1).FirstOrDefault(p => IsDangerous(p) && (p != to || includeTarget));
+			var dangerous = DangerousPoints();
+			return GetPath(from, to, true)?.Skip(1).FirstOrDefault(p => dangerous.Contains(p) && (p != to || includeTarget));
 		}
 
-		private static bool IsDangerous(Point point) => point.Objects.Any(o => o.DangerWeight > 0);
+		// The points that an object with DangerWeight above 0 stands on, found in one pass.
+		private static HashSet<Point> DangerousPoints() =>
+			new HashSet<Point>(FindObjectsOfType<InteractableObject>().Where(o => o.DangerWeight > 0).Select(o => o.RoadPoint));
 
 		// Each point reached from the start with the point before it; a point with danger is not passed.
 		private static Dictionary<Point, Point> Search(Point from, bool throughDanger)
 		{
+			var dangerous = throughDanger ? new HashSet<Point>() : DangerousPoints();
 			var previous = new Dictionary<Point, Point> { [from] = null };
 			var queue = new Queue<Point>(new[] { from });
 			while (queue.Count > 0)
 			{
 				var point = queue.Dequeue();
-				if (point != from && !throughDanger && IsDangerous(point))
+				if (point != from && dangerous.Contains(point))
 				{
 					continue;
 				}

@@ -108,6 +108,7 @@ namespace game
 		public IEnumerator Walk(Point target, bool throughDanger, Action onArrived)
 		{
 			var walk = ++_walk;
+			var bonus = CLevelController.Instance.BonusesController.GetCharacterSpeedBonus(this);
 			List<Point> path;
 			while ((path = CWaypoints.Instance.GetPath(CurrentRoadPoint, target, throughDanger)) == null)
 			{
@@ -119,8 +120,7 @@ namespace game
 				while (transform.position != to)
 				{
 					var slow = _effects.OfType<SlowEffect>().Where(e => e.IsActive).Sum(e => e.Value);
-					var speed = Speed + CLevelController.Instance.BonusesController.GetCharacterSpeedBonus(this);
-					transform.position = Vector3.MoveTowards(transform.position, to, speed * (1 - slow / 100) * Time.deltaTime);
+					transform.position = Vector3.MoveTowards(transform.position, to, (Speed + bonus) * (1 - slow / 100) * Time.deltaTime);
 					yield return null;
 					if (walk != _walk)
 					{
