@@ -17,6 +17,14 @@ public class EnemyTests : LevelTest
         Assert.True(EngineHost.RunUntil(() => Worker.StateMachine.CurrentState is WorkingState));
     }
 
+    Vampire Vampire(Point at)
+    {
+        var vampire = Enemy<Vampire>(at, vision: 10);
+        vampire.CharacterController.Speed = 2;
+        EngineHost.SetField(vampire, "bag", new GameObject("Bag"));
+        return vampire;
+    }
+
     bool IsWorkDropped => Worker.Target == null && !L.Tree.GetComponent<WorkerController>().IsWorkInProgress;
 
     [Fact]
@@ -103,15 +111,34 @@ public class EnemyTests : LevelTest
     }
 
     [Fact]
+    public void AWerewolfHoldsOneClaimAtATimeAndFreesItWhenItReachesItsWorker()
+    {
+        Werewolf werewolf = null, other = null;
+        StartLevel(() =>
+        {
+            werewolf = Enemy<Werewolf>(L.Crossing, vision: 10);
+            other = Enemy<Werewolf>(L.Door, vision: 10);
+        });
+        EngineHost.Frame(70);
+        other.Freeze(100);
+        WorkAtTheTree();
+        werewolf.GoToMainState();
+        werewolf.Freeze(100);
+        werewolf.CharacterController.Speed = 2;
+        werewolf.GoToMainState();
+        Assert.True(EngineHost.RunUntil(() => werewolf.CharacterController.CurrentRoadPoint == L.Forest));
+        werewolf.Freeze(100);
+        Assert.Same(Worker, other.GetWorkerTarget());
+    }
+
+    [Fact]
     public void AVampireInfectsAWorkerItSeesAndFliesItToTheGoblinBase()
     {
         Vampire vampire = null;
         GoblinBase goblins = null;
         StartLevel(() =>
         {
-            vampire = Enemy<Vampire>(L.Yard, vision: 10);
-            vampire.CharacterController.Speed = 2;
-            EngineHost.SetField(vampire, "bag", new GameObject("Bag"));
+            vampire = Vampire(L.Yard);
             goblins = new GameObject("Goblins").AddComponent<GoblinBase>();
             goblins.transform.position = new Vector3(6, 0, 0);
         });
@@ -122,6 +149,23 @@ public class EnemyTests : LevelTest
         Assert.Equal(new[] { Worker }, goblins.CapturedWorkers);
         Assert.Equal(goblins.transform.position, Worker.transform.position);
         Assert.True(IsWorkDropped);
+    }
+
+    [Fact]
+    public void OnlyOneOfTwoVampiresCatchesAWorkerAndItLeavesTheActiveEnemies()
+    {
+        GoblinBase goblins = null;
+        StartLevel(() =>
+        {
+            Vampire(L.Yard);
+            Vampire(L.Crossing);
+            goblins = new GameObject("Goblins").AddComponent<GoblinBase>();
+        });
+        EngineHost.Click(L.Tree.gameObject);
+        Assert.True(EngineHost.RunUntil(() => goblins.CapturedWorkers.Count > 0, 1200));
+        EngineHost.Frame(300);
+        Assert.Equal(new[] { Worker }, goblins.CapturedWorkers);
+        Assert.Single(L.Units.GetActiveEnemies());
     }
 
     [Fact]
@@ -234,6 +278,7 @@ public class EnemyTests : LevelTest
             AddWorker<Hero>("Hero", E_PEOPLE_TYPE.E_HERO);
             goblin = Enemy<GoblinThief>(L.Forest, threat: 1);
             goblin.gameObject.AddComponent<Collider>();
+            goblin.Config.SetTargetPrice = new ResourceList { [L.Food] = 1 };
             (goblin.InitialDelay, goblin.CycleCooldown, goblin.DetentionTime) = (3, 5, 1);
             goblin.OnGoblinScared.AddListener(() => scared++);
         });
@@ -244,6 +289,8 @@ public class EnemyTests : LevelTest
         EngineHost.Click(goblin.gameObject);
         Assert.True(EngineHost.RunUntil(() => goblin.CharacterController.StateMachine.CurrentState is GoblinDetainedState));
         Assert.False(goblin.collider.enabled);
+        EngineHost.Click(goblin.gameObject);
+        Assert.Equal(9, Held(L.Food));
         Assert.True(EngineHost.RunUntil(() => scared == 1));
         Assert.True(EngineHost.RunUntil(() => goblin.CharacterController.StateMachine.CurrentState is GoblinThiefWaitState));
         Assert.True(goblin.collider.enabled && goblin.FirstDelayPassed);
@@ -288,6 +335,29 @@ public class EnemyTests : LevelTest
     }
 
     [Fact]
+    public void APumpkinHeadStunsAWorkerOnceAndNotTheHeroSentToFightIt()
+    {
+        PumpkinHead pumpkin = null;
+        StartLevel(() =>
+        {
+            AddWorker<Hero>("Hero", E_PEOPLE_TYPE.E_HERO);
+            pumpkin = Enemy<PumpkinHead>(L.Forest, threat: 1);
+            pumpkin.PropertyBlockHolder = pumpkin.gameObject.AddComponent<PropertyBlockHolder>();
+            pumpkin.Interaction = pumpkin.gameObject.AddComponent<InteractionController>();
+            (pumpkin.StartDuration, pumpkin.AdditionalEffect) = (0, PumpkinHead.PumpkinHeadAdditionalEffect.STUN);
+            Level.StunInteractablePrefab = Holder();
+        });
+        EngineHost.Click(L.Tree.gameObject);
+        Assert.True(EngineHost.RunUntil(() => Worker.StateMachine.CurrentState is WorkerStonedState));
+        var stun = Worker.StateMachine.CurrentState;
+        EngineHost.Frame();
+        Assert.Same(stun, Worker.StateMachine.CurrentState);
+        EngineHost.Click(pumpkin.gameObject);
+        var hero = L.Units.GetWorkerByType(E_PEOPLE_TYPE.E_HERO);
+        Assert.True(EngineHost.RunUntil(() => hero.StateMachine.CurrentState is FightingState));
+    }
+
+    [Fact]
     public void AMummyBlocksTheNearestFreeBuildingThatNoOtherMummyHolds()
     {
         Mummy first = null, second = null;
@@ -309,7 +379,7 @@ public class EnemyTests : LevelTest
     }
 
     [Fact]
-    public void ASuccubusCharmsTheWorkersThatItSeesAfterItsCastAndItsBonusPause()
+    public void ASuccubusCharmsTheWorkersThatItSeesAfterItsCastAndItsBonusPauseTillItLeavesItsState()
     {
         Succubus succubus = null;
         StartLevel(() =>
@@ -325,6 +395,7 @@ public class EnemyTests : LevelTest
         Assert.IsType<WorkerAnimationWaitState>(Worker.StateMachine.CurrentState);
         succubus.Reset();
         Assert.Empty(succubus.CharmedWorkers);
+        Assert.True(EngineHost.RunUntil(() => Worker.IsFree, 2));
     }
 
     [Fact]
@@ -358,7 +429,7 @@ public class EnemyTests : LevelTest
     }
 
     [Fact]
-    public void TheTigerBossBurnsInTheWifesTrapIsFoughtWhileItBurnsAndRunsOffWhenDefeated()
+    public void TheTigerBossBurnsInTheWifesTrapIsFoughtByAHeroClickedWhileItBurnsAndRunsOffWhenDefeated()
     {
         TigerBoss boss = null;
         GameObject fire = null, timer = null, end = null;
@@ -389,10 +460,9 @@ public class EnemyTests : LevelTest
         EngineHost.Click(boss.gameObject);
         Assert.True(EngineHost.RunUntil(() => traps == 1));
         Assert.True(fire.activeSelf && timer.activeSelf);
-        Assert.Equal(E_PEOPLE_TYPE.E_TIME, boss.RequiredWorkerType);
         boss.CharacterController.Speed = 1;
-        boss.OnWorkerArrived(hero);
-        Assert.IsType<FightingState>(hero.StateMachine.CurrentState);
+        EngineHost.Click(boss.gameObject);
+        Assert.True(EngineHost.RunUntil(() => hero.StateMachine.CurrentState is FightingState));
         Assert.True(EngineHost.RunUntil(() => boss.transform.position == L.Yard.transform.position));
         Assert.False(fire.activeSelf || timer.activeSelf);
         Assert.Empty(L.Units.GetActiveEnemies());

@@ -279,6 +279,21 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
+    public void ABuildingWhoseStatesAllFinishedCountsAnUpgradeForEachStateAfterTheFirst()
+    {
+        InteractableObject mill = null;
+        StartLevel(() =>
+        {
+            mill = ExampleLevel.AddObject("Mill", "mill", L.Yard, -1, new[] { "build", "upgrade", "upgrade" }.Select(n => new StateData { StateName = n, RequiredWorkers = { new RequiredWorker() } }).ToArray());
+            mill.gameObject.AddComponent<UpgradeCounter>();
+        });
+        mill.StatesApi.ForwardToState(3);
+        EngineHost.Press(KeyCode.KeypadEnter);
+        EngineHost.Frame(3 * 60 + 2);
+        Assert.Equal("12050", L.Result.ScoreText.text);
+    }
+
+    [Fact]
     public void TheLevelIsCompletedOnceWithItsAwardsAndItsResultIsRecorded()
     {
         int ends = 0;

@@ -16,7 +16,7 @@ namespace game
 
 		public CharacterController CharacterController => GetComponent<CharacterController>();
 
-		public E_PEOPLE_TYPE RequiredWorkerType => Config.CanBeTargetedBy;
+		public virtual E_PEOPLE_TYPE RequiredWorkerType => Config.CanBeTargetedBy;
 
 		protected StateMachine StateMachine => CharacterController.StateMachine;
 

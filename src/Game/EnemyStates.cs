@@ -86,10 +86,15 @@ namespace game
 		}
 	}
 
-	// Chases a working worker like the wolf; its threat zone does the scaring, and it keeps its claim.
+	// Chases a working worker like the wolf; its threat zone does the scaring. It holds one claim at a time,
+	// freed when it reaches its worker.
 	public class WerewolfBehaviorState : WolfBehaviorState
 	{
-		public WerewolfBehaviorState(Werewolf werewolf) : base(werewolf, werewolf.GetWorkerTarget, w => { })
+		public WerewolfBehaviorState(Werewolf werewolf) : base(werewolf, () =>
+		{
+			werewolf.ReleaseWorkerTarget();
+			return werewolf.GetWorkerTarget();
+		}, w => werewolf.ReleaseWorkerTarget())
 		{
 		}
 	}
@@ -103,11 +108,13 @@ namespace game
 
 		protected override IEnumerator Step()
 		{
-			var infected = CLevelController.Instance.GetUnitController().GetWorkers().OfType<Worker>().FirstOrDefault(w => w.IsInfected);
+			// Not a worker that another vampire carries off or that the base holds.
+			var infected = CLevelController.Instance.GetUnitController().GetWorkers().OfType<Worker>().FirstOrDefault(w => w.IsInfected && !(w.StateMachine.CurrentState is WaitForWampireState || w.StateMachine.CurrentState is CapturedByGoblinState));
 			var goblinBase = UnityEngine.Object.FindObjectOfType<GoblinBase>();
 			if (infected != null && goblinBase != null)
 			{
 				infected.DropWork();
+				infected.StateMachine.SetState(new WaitForWampireState());
 				((Vampire)Enemy).CatchWorker(infected, goblinBase);
 				return null;
 			}
@@ -381,6 +388,13 @@ namespace game
 					worker.StateMachine.SetState(new WorkerAnimationWaitState(worker));
 				}
 			}
+		}
+
+		// Leaving the state (fought, frozen, reset) lets the workers that are still charmed go.
+		public override void OnStateExit()
+		{
+			_succubus.CharmedWorkers.Where(w => w.StateMachine.CurrentState is WorkerAnimationWaitState).ToList().ForEach(w => w.ToDefaultState());
+			_succubus.CharmedWorkers.Clear();
 		}
 	}
 

@@ -89,7 +89,10 @@ namespace game
 
 		private void Awake()
 		{
-			GetComponent<StateController>().OnNewCurrentState.AddListener(info => UpgradeLevel = info.StateIndex - 1);
+			var states = GetComponent<StateController>();
+			states.OnNewCurrentState.AddListener(info => UpgradeLevel = info.StateIndex - 1);
+			// Once every state has finished, it was upgraded once for each state after the first.
+			states.OnAllStatesFinished.AddListener(() => UpgradeLevel = states.StatesCount - 1);
 		}
 	}
 

@@ -17,6 +17,9 @@ namespace game
 
 		private Sprite specReqTmp;
 
+		// While it burns, a click sends a hero to fight it.
+		public override E_PEOPLE_TYPE RequiredWorkerType => StateMachine.CurrentState is TigerBossOnFireState ? E_PEOPLE_TYPE.E_HERO : base.RequiredWorkerType;
+
 		protected override void Update()
 		{
 			var currentState = StateMachine.CurrentState.GetType();

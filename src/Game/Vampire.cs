@@ -97,6 +97,7 @@ namespace game
 			MouseEvents.OnMouseLeftDownInteraction.RemoveAllListeners();
 			MouseEvents.OnMouseEnterInteraction.RemoveAllListeners();
 			MouseEvents.OnMouseExitInteraction.RemoveAllListeners();
+			UnitController.RemoveActiveEnemy(this);
 
 			yield return null;
 			SetEmptyState();

@@ -237,9 +237,14 @@ namespace game
 			ToDefaultState();
 		}
 
-		// The worker stops, held by an object over it (the level's stun object by default) until it is worked.
+		// The worker stops, held by an object over it (the level's stun object by default) until it is worked;
+		// one that can't be stunned (already held, or with no work at an object) is not.
 		public void StunMe(object holder)
 		{
+			if (!CanBeStunned)
+			{
+				return;
+			}
 			StateMachine.SetState(new WorkerStonedState(this, holder as InteractableObject ?? CLevelController.Instance.StunInteractablePrefab));
 		}
 

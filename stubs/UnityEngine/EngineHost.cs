@@ -104,6 +104,11 @@ namespace UnityEngine
         // the pointer moves onto it, the left button sends OnMouseDown, and the button is down for one frame.
         public static void Click(GameObject target, int button = 0)
         {
+            // The raycast passes through an object whose collider is off.
+            if (target && target.GetComponent<Collider>() is Collider collider && !collider.enabled)
+            {
+                target = null;
+            }
             Engine.Hover(target);
             Input.Buttons.Add(button);
             if (button == 0)
