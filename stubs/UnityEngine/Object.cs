@@ -115,11 +115,18 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name)
+        public GameObject(string name) : this(name, Type.EmptyTypes) { }
+
+        // A UI object is made with typeof(RectTransform): that takes the place of its Transform.
+        public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            transform = Attach(new Transform());
+            transform = Attach(components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform());
             Engine.Register(this);
+            foreach (var type in components.Where(t => !typeof(Transform).IsAssignableFrom(t)))
+            {
+                AddComponent(type);
+            }
         }
 
         public Transform transform { get; }
@@ -237,6 +244,18 @@ namespace UnityEngine
             {
                 position = world;
             }
+        }
+    }
+
+    // A UI object's transform: its anchored position is its local position on the canvas's plane.
+    public class RectTransform : Transform
+    {
+        public Vector2 sizeDelta;
+
+        public Vector2 anchoredPosition
+        {
+            get => new Vector2(localPosition.x, localPosition.y);
+            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
         }
     }
 }

@@ -83,6 +83,10 @@ namespace UnityEngine
 
         public static Color blue => new Color { b = 1f, a = 1f };
 
+        public static Color red => new Color { r = 1f, a = 1f };
+
+        public static Color white => new Color { r = 1f, g = 1f, b = 1f, a = 1f };
+
         public static Color gray => new Color { r = 0.5f, g = 0.5f, b = 0.5f, a = 1f };
     }
 
