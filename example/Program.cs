@@ -26,9 +26,15 @@ if (words.Count == 0)
 string profile = words[0], target = words.Count > 1 ? words[1] : "MapScene";
 
 var level = new ExampleLevel();
+var equipment = new ExampleEquipment();
 EngineHost.Scenes["MainMenu"] = () => new GameObject("EventSystem").AddComponent<EventSystem>();
 EngineHost.Scenes["LoadingScene"] = () => new GameObject("Loading").AddComponent<CLoadingSceneController>();
-EngineHost.Scenes[target] = target == "Level_1" ? level.Build : () => new GameObject(target);
+EngineHost.Scenes["MapScene"] = equipment.BuildMap;
+EngineHost.Scenes["EquipmentScene"] = equipment.Build;
+if (target != "MapScene" && target != "EquipmentScene")
+{
+    EngineHost.Scenes[target] = target == "Level_1" ? () => { level.Build(); equipment.AddToLevel(level, E_PEOPLE_TYPE.E_HERO); } : () => new GameObject(target);
+}
 SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine($"[frame {Time.frameCount}] scene loaded: {scene.name}");
 
 EngineHost.Start(typeof(Main).Assembly, "MainMenu");
@@ -57,8 +63,32 @@ if (arrived && target == "Level_1")
         EngineHost.RunUntil(() => level.Units.GetWorkers().All(w => ((Worker)w).IsFree) && !obj.GetComponent<Interactable.WorkerController>().IsWorkInProgress, 2000);
         Console.WriteLine($"[frame {Time.frameCount}] {obj.NameTitle} done; resources: {Stock()}");
     }
+    Console.WriteLine($"equipment collected on this level: {((IPlayerProfile)profiles).isCollectEquipmentForLevel(1)}; owned: {string.Join(", ", equipment.Data.EquipmentData.Where(e => profiles.IsHaveEquipment(e.Bonus)).Select(e => e.Bonus))}");
     arrived = EngineHost.RunUntil(() => level.Result.gameObject.activeSelf, 1000);
     Console.WriteLine($"[frame {Time.frameCount}] result: score {level.Result.ScoreText.text}, time {profiles.GetLevelStats(1).LastCompleteTime}s, medal {profiles.GetLevelStats(1).Medal}; total score {profiles.TotalScore}");
+}
+if (arrived && target == "EquipmentScene")
+{
+    EngineHost.Frame();
+    string Owned() => string.Join(", ", equipment.Inventory.ActiveEqipment.Select(e => $"{e.name} ({e.Hero}{(e.isEquipment ? ", worn" : "")})"));
+    Console.WriteLine($"owned: {Owned()}; tutorial shown: {equipment.TutorHint.activeSelf}");
+    // The first item that is not worn is put on: the arrows turn to its hero, a click puts it on.
+    var item = equipment.Inventory.ActiveEqipment.FirstOrDefault(e => !e.isEquipment);
+    for (int i = 0; item && equipment.Characters.Character.Hero != item.Hero && i < 3; i++)
+    {
+        equipment.Right.onClick.Invoke();
+    }
+    if (item)
+    {
+        EngineHost.PointerClick(item.View.gameObject);
+        Console.WriteLine($"put on {item.name}: {Owned()}");
+    }
+    equipment.Back.onClick.Invoke();
+    arrived = EngineHost.RunUntil(() => EngineHost.ActiveSceneName == "MapScene");
+}
+if (arrived && EngineHost.ActiveSceneName == "MapScene")
+{
+    Console.WriteLine($"map: equipment button shown: {equipment.MapButton.activeSelf}, hint shown: {equipment.MapHint.activeSelf}");
 }
 EngineHost.Quit();
 return arrived ? 0 : 1;

@@ -16,5 +16,19 @@ namespace game
         bool isEquipmentActive(EquipmentBonuses type);
 
         bool CheckAchivmentDonRepeat(int currentLevel);
+
+        bool IsHaveEquipment(EquipmentBonuses type);
+
+        void ActiveEquipmentBonus(EquipmentBonuses type);
+
+        void DisActiveEquipmentBonus(EquipmentBonuses type);
+
+        bool isCollectEquipmentForLevel(int level);
+
+        void SetCollectEquipmentLevel(int level);
+
+        bool HasFlag(string flagName);
+
+        void SetFlag(string flagName);
     }
 }

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -115,6 +116,20 @@ namespace UnityEngine
             {
                 Engine.SendTo(target, "OnMouseDown");
             }
+            Engine.Frame();
+        }
+
+        // The pointer over the UI, as the scene's EventSystem passes it on (null: over nothing), then a frame: it
+        // moves onto an object; it clicks one; it drags an item by a move and lets it go over another.
+        public static void PointerMove(GameObject target) => Then(() => PointerInput.Hover(target));
+
+        public static void PointerClick(GameObject target) => Then(() => PointerInput.Click(target));
+
+        public static void Drag(GameObject item, Vector2 move, GameObject dropOn) => Then(() => PointerInput.Drag(item, move, dropOn));
+
+        private static void Then(Action pointer)
+        {
+            pointer();
             Engine.Frame();
         }
 

@@ -42,6 +42,14 @@ namespace UnityEngine
             return copy;
         }
 
+        // The rotation is not kept (Transform).
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+        {
+            var copy = Instantiate(original, parent);
+            (copy as GameObject ?? ((Component)(Object)copy).gameObject).transform.position = position;
+            return copy;
+        }
+
         public static void Destroy(Object obj) => Engine.DestroyLater(obj);
 
         public static void DontDestroyOnLoad(Object target) => Engine.KeepOnLoad(target);
@@ -154,6 +162,13 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            foreach (var required in type.GetCustomAttributes(typeof(RequireComponent), true).Cast<RequireComponent>())
+            {
+                if (!Components.Any(required.Type.IsInstanceOfType))
+                {
+                    AddComponent(required.Type);
+                }
+            }
             var component = Attach((Component)Activator.CreateInstance(type, true));
             Engine.FillSerializedFields(component);
             if (component is MonoBehaviour script && Live && !Engine.Building && activeInHierarchy)

@@ -20,6 +20,10 @@ namespace UnityEngine
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
 
+        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
+
+        public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
+
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
@@ -175,6 +179,8 @@ namespace UnityEngine
     {
         public float x, y, z;
 
+        public static Quaternion identity => new Quaternion();
+
         public static Quaternion Euler(float x, float y, float z) => new Quaternion { x = x, y = y, z = z };
     }
 
@@ -223,6 +229,10 @@ namespace UnityEngine
     public class Canvas : Behaviour
     {
         [SerializeField] private Camera m_Camera;
+        [SerializeField] private float m_ScaleFactor = 1f;
+
+        // Screen pixels a canvas unit.
+        public float scaleFactor => m_ScaleFactor;
 
         public Camera worldCamera
         {
@@ -278,6 +288,24 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HideInInspector : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class HeaderAttribute : Attribute
+    {
+        public HeaderAttribute(string header) { }
+    }
+
+    // The components that AddComponent adds first, where the object lacks them.
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public RequireComponent(Type type)
+        {
+            Type = type;
+        }
+
+        internal Type Type { get; }
+    }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class TooltipAttribute : Attribute
