@@ -18,6 +18,7 @@ public class ExampleEquipment
     public EquipmentInventory Inventory;
     public CharacterEquipment Characters;
     public EquipmentBubble Bubble;
+    public EquipmentTutor Tutor;
     public Button Left, Right, Back;
     public GameObject TutorHint, MapButton, MapHint;
     public RectTransform TutorPointer;
@@ -107,13 +108,13 @@ public class ExampleEquipment
         Back = UI(canvas, "Back").AddComponent<Button>();
         Back.onClick.AddListener(Controller.ReturnMap);
 
-        var tutor = UI(canvas, "Tutor").AddComponent<EquipmentTutor>();
-        TutorHint = UI(tutor.gameObject, "Hint");
-        TutorPointer = (RectTransform)UI(tutor.gameObject, "Pointer").transform;
-        EngineHost.SetField(tutor, "_tutor", TutorHint);
-        EngineHost.SetField(tutor, "_inventory", Inventory);
-        EngineHost.SetField(tutor, "_equipment", Characters);
-        EngineHost.SetField(tutor, "_firstItem", TutorPointer);
+        Tutor = UI(canvas, "Tutor").AddComponent<EquipmentTutor>();
+        TutorHint = UI(Tutor.gameObject, "Hint");
+        TutorPointer = (RectTransform)UI(Tutor.gameObject, "Pointer").transform;
+        EngineHost.SetField(Tutor, "_tutor", TutorHint);
+        EngineHost.SetField(Tutor, "_inventory", Inventory);
+        EngineHost.SetField(Tutor, "_equipment", Characters);
+        EngineHost.SetField(Tutor, "_firstItem", TutorPointer);
     }
 
     // An item of the inventory: its view (the icon that is dragged) with a frame in it.

@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         internal bool Destroyed;
 
-        public string name { get; set; }
+        public virtual string name { get; set; }
 
         public static implicit operator bool(Object exists) => !(exists is null) && !exists.Destroyed;
 
@@ -63,6 +63,13 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
+
+        // A component's name is its object's.
+        public override string name
+        {
+            get => gameObject?.name;
+            set => gameObject.name = value;
+        }
 
         public Transform transform => gameObject.transform;
 
