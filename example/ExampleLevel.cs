@@ -81,7 +81,11 @@ public class ExampleLevel
     }
 
     // An object of the level with its states; cycleIndex -1: none, they end.
-    public static InteractableObject AddObject(string name, string tag, Point point, int cycleIndex, params StateData[] states)
+    public static InteractableObject AddObject(string name, string tag, Point point, int cycleIndex, params StateData[] states) =>
+        AddObject<WorkerController>(name, tag, point, cycleIndex, states);
+
+    // The same, with its own kind of worker controller.
+    public static InteractableObject AddObject<T>(string name, string tag, Point point, int cycleIndex, params StateData[] states) where T : WorkerController
     {
         var go = new GameObject(name);
         go.transform.position = point ? point.transform.position : Vector3.zero;
@@ -93,7 +97,7 @@ public class ExampleLevel
         var stateController = go.AddComponent<StateController>();
         EngineHost.SetField(stateController, "states", new List<StateData>(states));
         EngineHost.SetField(stateController, "_cycleIndex", cycleIndex);
-        go.AddComponent<WorkerController>();
+        go.AddComponent<T>();
         Child(go, "image").AddComponent<MainImage>();
         return obj;
     }

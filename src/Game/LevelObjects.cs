@@ -96,7 +96,14 @@ namespace game
 		}
 	}
 
+	// The level's weather: SkipCurrentWeather ends the current one at once (OnWeatherEnded, for the designer).
 	public class WeatherController : MonoBehaviour
 	{
+		public UnityEvent OnWeatherEnded = new UnityEvent();
+
+		public void SkipCurrentWeather()
+		{
+			OnWeatherEnded.Invoke();
+		}
 	}
 }

@@ -101,7 +101,8 @@ namespace UnityEngine
         }
 
         // The player clicks an object (null: nothing) with a mouse button, as the engine's raycast finds it:
-        // the pointer moves onto it, the left button sends OnMouseDown, and the button is down for one frame.
+        // the pointer moves onto it, the left button sends OnMouseDown, and the button is down for one frame,
+        // then let go (OnMouseUp).
         public static void Click(GameObject target, int button = 0)
         {
             // The raycast passes through an object whose collider is off.
@@ -116,6 +117,10 @@ namespace UnityEngine
                 Engine.SendTo(target, "OnMouseDown");
             }
             Engine.Frame();
+            if (button == 0)
+            {
+                Engine.SendTo(target, "OnMouseUp");
+            }
         }
 
         // The player presses a key for one frame.
@@ -136,6 +141,26 @@ namespace UnityEngine
             Engine.Broadcast("OnApplicationQuit");
             Engine.ActiveScene.Roots.Concat(Engine.DontDestroy.Roots).ToList().ForEach(Engine.DestroyNow);
         }
+
+        // The editor's check after the designer sets a field in the inspector (OnValidate): the scene file
+        // keeps what it sets.
+        public static void Validate(MonoBehaviour script) => Engine.Send(script, "OnValidate");
+
+        // A behaviour on a state of the animator's controller, made (Awake) as the engine loads the controller.
+        public static void AddStateBehaviour(Animator animator, string state, StateMachineBehaviour behaviour)
+        {
+            behaviour.GetType().GetMethod("Awake", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(behaviour, null);
+            if (!animator.Behaviours.TryGetValue(state, out var behaviours))
+            {
+                animator.Behaviours[state] = behaviours = new List<StateMachineBehaviour>();
+            }
+            behaviours.Add(behaviour);
+        }
+
+        // What an animator plays and an integer parameter of it, as the editor's animator window shows them.
+        public static string AnimatorState(Animator animator) => animator.State;
+
+        public static int AnimatorInteger(Animator animator, string name) => animator.Integers.TryGetValue(name, out var value) ? value : 0;
 
         // Sets a serialized field as the engine does when it loads a scene, then OnAfterDeserialize.
         public static void SetField(object target, string field, object value)

@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         internal bool Destroyed;
 
-        public string name { get; set; }
+        public virtual string name { get; set; }
 
         public static implicit operator bool(Object exists) => !(exists is null) && !exists.Destroyed;
 
@@ -57,6 +57,13 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
 
         public Transform transform => gameObject.transform;
+
+        // A component's name is its object's.
+        public override string name
+        {
+            get => gameObject.name;
+            set => gameObject.name = value;
+        }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
@@ -175,7 +182,7 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => Components.OfType<T>().ToArray();
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive) =>
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             Subtree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.Components).OfType<T>().ToArray();
 
         internal IEnumerable<GameObject> Subtree() =>

@@ -180,6 +180,9 @@ namespace UnityEngine
 
         public static int Range(int minInclusive, int maxExclusive) =>
             maxExclusive > minInclusive ? Source.Next(minInclusive, maxExclusive) : minInclusive;
+
+        public static float Range(float minInclusive, float maxInclusive) =>
+            minInclusive + (float)Source.NextDouble() * (maxInclusive - minInclusive);
     }
 
     public static class Mathf

@@ -178,14 +178,26 @@ namespace UnityEngine
         public static Quaternion Euler(float x, float y, float z) => new Quaternion { x = x, y = y, z = z };
     }
 
-    // Nothing is animated: an animator keeps the state it was told to play.
+    // Nothing is animated: an animator keeps the state it was told to play and its parameters; entering a
+    // state runs the OnStateEnter of that state's behaviours.
     public class Animator : Behaviour
     {
-        private string _state;
+        internal string State;
+        internal readonly Dictionary<string, int> Integers = new Dictionary<string, int>();
+        internal readonly Dictionary<string, List<StateMachineBehaviour>> Behaviours = new Dictionary<string, List<StateMachineBehaviour>>();
 
         public float speed { get; set; } = 1f;
 
-        public void Play(string stateName) => _state = stateName;
+        public void Play(string stateName)
+        {
+            State = stateName;
+            if (Behaviours.TryGetValue(stateName, out var behaviours))
+            {
+                behaviours.ForEach(b => b.OnStateEnter(this, default, 0));
+            }
+        }
+
+        public void SetInteger(string name, int value) => Integers[name] = value;
     }
 
     public class Collider : Component
