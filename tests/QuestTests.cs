@@ -190,7 +190,7 @@ public class QuestTests : LevelTest
         Assert.Equal(sprites[1], renderer.sprite);
         changer.SetSprite(sprites[0]);
         Assert.Equal(sprites[0], renderer.sprite);
-        go.GetComponent<Animator>().Play("idle");
-        Assert.Equal(2, AnimatorInteger(go.GetComponent<Animator>(), "transitionIndex"));
+        var bird = go.GetComponent<Animator>();
+        Assert.All(new int[20], _ => { bird.Play("idle"); Assert.Equal(2, AnimatorInteger(bird, "transitionIndex")); });
     }
 }
