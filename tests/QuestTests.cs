@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using game;
 using Interactable;
-using UI.LevelUI;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -41,7 +40,6 @@ public class QuestTests : LevelTest
             (bubble.SelfCollider, bubble.SelfImage, bubble.ExclamationImage) = (go.AddComponent<BoxCollider2D>(), go.AddComponent<Image>(), Child(giver, "!").AddComponent<Image>());
             var frame = bubble.ImageHolder = Child(go, "Frame");
             bubble.CompleteButton = frame.AddComponent<Button>();
-            // Rows: a title, a cell.
             GameObject Row()
             {
                 var row = Child(frame, "Row");
@@ -52,13 +50,14 @@ public class QuestTests : LevelTest
             (bubble.NeedRow, bubble.IncomeRow) = (Row(), Row());
             go.AddComponent<MouseEvents>();
             giver.AddComponent<MouseEvents>();
-            var sign = ui.AddComponent<WeatherIndicator>();
+            var sign = ui.AddComponent<UI.LevelUI.WeatherIndicator>();
             sign.Icon = ui.AddComponent<Image>();
             quests = Set(ui.AddComponent<QuickQuestController>(), ("weatherIndicator", sign), ("quickQuestBubble", bubble), ("quests", new List<QuestData>
             {
                 new QuestData { questGiverSprite = L.Mana, requiredResources = new ResourceList { [L.Wood] = 3 }, rewardResources = new ResourceList { [L.Gold] = 2 }, IsRepeatable = true },
                 new QuestData { questGiverSprite = L.Food, requiredResources = new ResourceList(), rewardResources = new ResourceList() }
             }));
+            bubble.CompleteButton.onClick.AddListener(quests.QuestButtonActivate);
             ui.GetComponent<WeatherController>().OnWeatherEnded.AddListener(() => weathersEnded++);
         });
         Assert.Equal(Vector3.one, bubble.transform.position);
@@ -68,7 +67,7 @@ public class QuestTests : LevelTest
         Click(null);
         Assert.False(bubble.ImageHolder.activeSelf || bubble.SelfCollider.enabled);
 
-        // The cells ("!": red), the button, the mark.
+        // "!": a red count.
         var cells = new[] { bubble.NeedRow, bubble.IncomeRow }.Select(row => row.GetComponentsInChildren<Text>(true)[1]);
         string Shown() => string.Join(" ", cells.Select(t => $"{t.GetComponent<Image>().sprite} {t.text}{(t.color.g == 0 ? "!" : "")}"))
             + $" {bubble.CompleteButton.interactable} {bubble.ExclamationImage.gameObject.activeSelf}";
@@ -76,9 +75,9 @@ public class QuestTests : LevelTest
         Assert.Equal("wood 3! gold 2 False False", Shown());
         Level.AddResources(new ResourceList { [L.Wood] = 3 });
         Assert.Equal("wood 3 gold 2 True True", Shown());
-        quests.QuestButtonActivate();
+        bubble.CompleteButton.onClick.Invoke();
         Assert.Equal((0, 2, 1), (Held(L.Wood), Held(L.Gold), weathersEnded));
-        var givers = Enumerable.Range(0, 3).Select(_ => { quests.StartNewQuest(); return Level.GetComponent<Image>().sprite.name; });
+        var givers = new int[3].Select(_ => { quests.StartNewQuest(); return Level.GetComponent<Image>().sprite.name; });
         Assert.Equal("food mana mana", string.Join(" ", givers));
         SetField(quests, "quests", new List<QuestData>());
         quests.StartNewQuest();
