@@ -197,7 +197,7 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => Components.OfType<T>().ToArray();
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive) =>
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             Subtree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.Components).OfType<T>().ToArray();
 
         internal IEnumerable<GameObject> Subtree() =>
