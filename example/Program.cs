@@ -26,9 +26,10 @@ if (words.Count == 0)
 string profile = words[0], target = words.Count > 1 ? words[1] : "MapScene";
 
 var level = new ExampleLevel();
+var map = new ExampleMap();
 EngineHost.Scenes["MainMenu"] = () => new GameObject("EventSystem").AddComponent<EventSystem>();
 EngineHost.Scenes["LoadingScene"] = () => new GameObject("Loading").AddComponent<CLoadingSceneController>();
-EngineHost.Scenes[target] = target == "Level_1" ? level.Build : () => new GameObject(target);
+EngineHost.Scenes[target] = target == "Level_1" ? level.Build : target == "MapScene" ? map.Build : () => new GameObject(target);
 SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine($"[frame {Time.frameCount}] scene loaded: {scene.name}");
 
 EngineHost.Start(typeof(Main).Assembly, "MainMenu");
@@ -59,6 +60,11 @@ if (arrived && target == "Level_1")
     }
     arrived = EngineHost.RunUntil(() => level.Result.gameObject.activeSelf, 1000);
     Console.WriteLine($"[frame {Time.frameCount}] result: score {level.Result.ScoreText.text}, time {profiles.GetLevelStats(1).LastCompleteTime}s, medal {profiles.GetLevelStats(1).Medal}; total score {profiles.TotalScore}");
+}
+if (arrived && target == "MapScene")
+{
+    EngineHost.Frame(180);
+    Console.WriteLine($"[frame {Time.frameCount}] map road: {map.Drawn("RoadPoint").Length} dots, {map.Drawn("RoadDash").Length} dashes; walker at {map.Walker.anchoredPosition.x:0},{map.Walker.anchoredPosition.y:0}");
 }
 EngineHost.Quit();
 return arrived ? 0 : 1;

@@ -1,5 +1,7 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using PathCreation;
 using UnityEngine;
 
@@ -16,6 +18,25 @@ public class MapRoad : MonoBehaviour
 
     public GameObject RoadPointsHolder;
     public List<int> pointDotte = new List<int>();
+
+    /// <summary>
+    /// The map opens with the road up to the last level reached; the stretch to a level just opened is revealed.
+    /// </summary>
+    private void Start()
+    {
+        var buttons = FindObjectsOfType<game.MapButton>().OrderBy(b => b.LevelNumber).ToList();
+        var profile = game.GameController.Instance.GetProfileManager();
+        int reached = Math.Min(buttons.Count, profile.GetAllLevelStats().Select(s => s.LevelNumber).DefaultIfEmpty(0).Max() + 1);
+        int shown = profile.GetIntParam("map_road_level");
+        profile.SetIntParam("map_road_level", reached);
+        if (shown >= reached || reached < 2)
+        {
+            CreatePoints(buttons, reached);
+            return;
+        }
+        CreatePoints(buttons, reached - 1);
+        StartCoroutine(ShowFromPointToPoint(buttons[reached - 2], buttons[reached - 1]));
+    }
 
     /// <summary>
     /// Dots run from the path start up to the point closest to pos.

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using UnityEngine;
 
 namespace game
 {
@@ -7,9 +9,27 @@ namespace game
     /// </summary>
     public class CAwardsController
     {
+        private const float AwardShowTime = 3f;
+
+        /// <summary>
+        /// An award completed for the first time is shown on the GameController's award panel.
+        /// </summary>
         public void SetAwardCompleted(AwardType type)
         {
+            if (!GameController.Instance.GetProfileManager().IsAwardCompleted(type))
+            {
+                GameController.Instance.StartCoroutine(ShowAward(GetAwardInfo(type)));
+            }
             GameController.Instance.GetProfileManager().SetAwardCompleted(type);
+        }
+
+        private IEnumerator ShowAward(AwardInfo info)
+        {
+            var panel = GameController.Instance.GetComponentInChildren<AwardPanel>(true);
+            panel.SetAward(info);
+            yield return panel.Show();
+            yield return new WaitForSecondsRealtime(AwardShowTime);
+            yield return panel.Hide();
         }
 
         public AwardInfo GetAwardInfo(AwardType type)
@@ -33,5 +53,7 @@ namespace game
         public string TranslationKey;
         public int CollectableAmount;
         public int IntParam;
+        public Sprite AwardSprite;
+        public bool OnlyCE;
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -30,6 +31,14 @@ namespace game
         public string GetTextByKey(string key)
         {
             return _texts.TryGetValue(key, out var text) ? text : key;
+        }
+
+        /// <summary>
+        /// The texts whose keys hold the word, in the table's order.
+        /// </summary>
+        public List<string> GetStringsContains(string word)
+        {
+            return _texts.Where(pair => pair.Key.Contains(word)).Select(pair => pair.Value).ToList();
         }
 
         /// <summary>

@@ -42,6 +42,15 @@ namespace UnityEngine
             return copy;
         }
 
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+        {
+            var copy = Instantiate(original, parent);
+            var transform = (copy as GameObject ?? ((Component)(Object)copy).gameObject).transform;
+            transform.position = position;
+            transform.rotation = rotation;
+            return copy;
+        }
+
         public static void Destroy(Object obj) => Engine.DestroyLater(obj);
 
         public static void DontDestroyOnLoad(Object target) => Engine.KeepOnLoad(target);
@@ -63,6 +72,18 @@ namespace UnityEngine
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+
+        public T GetComponentInParent<T>()
+        {
+            for (var t = transform; t != null; t = t.parent)
+            {
+                if (t.GetComponent<T>() is T found)
+                {
+                    return found;
+                }
+            }
+            return default;
+        }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
     }
@@ -182,7 +203,7 @@ namespace UnityEngine
             new[] { this }.Concat(transform.Children.SelectMany(child => child.gameObject.Subtree()));
     }
 
-    // Position and scale; rotation is not kept, so up is always the world's up.
+    // Position and scale; rotation is only stored, not applied, so up is always the world's up.
     public class Transform : Component
     {
         internal readonly List<Transform> Children = new List<Transform>();
@@ -190,6 +211,8 @@ namespace UnityEngine
         public Transform parent { get; private set; }
 
         public Vector3 localPosition;
+
+        public Quaternion rotation;
 
         public Vector3 localScale = Vector3.one;
 

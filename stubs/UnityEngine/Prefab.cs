@@ -1,8 +1,10 @@
 // Stand-in for the Unity engine's prefab assets: reads the plain JSON form of a prefab that ships in the
-// game's Resources folder: an object has "name" and "components"; a component has "type" (the class's
-// full name) and its serialized fields by name. A field that holds an asset (a texture, a sprite) is given
-// a name and gets a blank placeholder of that name: the art is not here.
+// game's Resources folder: an object has "name" and "components", and may have "children" and "active"; a
+// component has "type" (the class's full name) and its serialized fields by name. A field that holds an asset
+// (a texture, a sprite) is given a name and gets a blank placeholder of that name: the art is not here. A field
+// that holds a component of the prefab is given the path of its object from the root ("" for the root).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.Json;
@@ -11,6 +13,8 @@ namespace UnityEngine
 {
     internal static class Prefab
     {
+        private static readonly List<(object Target, System.Reflection.FieldInfo Field, string Path)> Links = new List<(object, System.Reflection.FieldInfo, string)>();
+
         internal static GameObject Read(string json)
         {
             bool assetMode = Engine.AssetMode;
@@ -18,7 +22,14 @@ namespace UnityEngine
             try
             {
                 using var document = JsonDocument.Parse(json);
-                return ReadObject(document.RootElement);
+                Links.Clear();
+                var root = ReadObject(document.RootElement);
+                foreach (var (target, field, path) in Links)
+                {
+                    var go = path == "" ? root : root.transform.Find(path).gameObject;
+                    field.SetValue(target, go.GetComponents<Component>().FirstOrDefault(field.FieldType.IsInstanceOfType));
+                }
+                return root;
             }
             finally
             {
@@ -36,6 +47,14 @@ namespace UnityEngine
                     ?? throw new InvalidOperationException($"Prefab component type '{typeName}' not found.");
                 SetFields(go.AddComponent(type), item);
             }
+            if (element.TryGetProperty("children", out var children))
+            {
+                foreach (var child in children.EnumerateArray())
+                {
+                    ReadObject(child).transform.SetParent(go.transform, false);
+                }
+            }
+            go.SetActive(!element.TryGetProperty("active", out var active) || active.GetBoolean());
             return go;
         }
 
@@ -43,7 +62,11 @@ namespace UnityEngine
         {
             foreach (var field in Engine.SerializedFields(target.GetType()))
             {
-                if (element.TryGetProperty(field.Name, out var value))
+                if (element.TryGetProperty(field.Name, out var value) && typeof(Component).IsAssignableFrom(field.FieldType))
+                {
+                    Links.Add((target, field, value.GetString()));
+                }
+                else if (element.TryGetProperty(field.Name, out value))
                 {
                     field.SetValue(target, Value(value, field.FieldType));
                 }

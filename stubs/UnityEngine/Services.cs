@@ -17,6 +17,9 @@ namespace UnityEngine
 
         public static float deltaTime { get; private set; }
 
+        // Nothing in the game scales time: unscaled time runs as scaled time does.
+        public static float unscaledDeltaTime => deltaTime;
+
         internal static void Reset()
         {
             FrameLength = 1f / 60f;
@@ -180,10 +183,17 @@ namespace UnityEngine
 
         public static int Range(int minInclusive, int maxExclusive) =>
             maxExclusive > minInclusive ? Source.Next(minInclusive, maxExclusive) : minInclusive;
+
+        public static float Range(float minInclusive, float maxInclusive) =>
+            minInclusive + (float)Source.NextDouble() * (maxInclusive - minInclusive);
     }
 
     public static class Mathf
     {
+        public const float Rad2Deg = (float)(180.0 / Math.PI);
+
+        public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
+
         public static int Min(int a, int b) => Math.Min(a, b);
 
         public static int Max(int a, int b) => Math.Max(a, b);

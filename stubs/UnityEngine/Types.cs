@@ -20,6 +20,8 @@ namespace UnityEngine
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
 
+        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
+
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
@@ -170,10 +172,12 @@ namespace UnityEngine
         public void Play() => isPlaying = true;
     }
 
-    // Rotation is not kept (Transform): a rotation is only stored.
+    // Rotation is not kept (Transform): a rotation is only stored, as its Euler angles.
     public struct Quaternion
     {
         public float x, y, z;
+
+        public static Quaternion identity => new Quaternion();
 
         public static Quaternion Euler(float x, float y, float z) => new Quaternion { x = x, y = y, z = z };
     }
@@ -222,12 +226,55 @@ namespace UnityEngine
 
     public class Canvas : Behaviour
     {
+        // The outermost canvas above it (itself when it is not nested).
+        public Canvas rootCanvas
+        {
+            get
+            {
+                var root = this;
+                for (var t = transform.parent; t != null; t = t.parent)
+                {
+                    root = t.GetComponent<Canvas>() ?? root;
+                }
+                return root;
+            }
+        }
+
         [SerializeField] private Camera m_Camera;
 
         public Camera worldCamera
         {
             get => m_Camera;
             set => m_Camera = value;
+        }
+    }
+
+    // The opacity of a UI group: it is kept, nothing is drawn.
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha { get; set; } = 1f;
+    }
+
+    // Nothing is drawn. The camera is orthographic, 5 units from its centre to the top of the screen (the engine's
+    // default); a canvas covers the screen, its centre at the screen's centre, one unit a pixel.
+    public static class RectTransformUtility
+    {
+        private const float CameraSize = 5f;
+
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
+        {
+            if (cam == null)
+            {
+                return worldPoint;
+            }
+            var offset = (worldPoint - cam.transform.position) * (Screen.height / (2f * CameraSize));
+            return new Vector2(Screen.width / 2f + offset.x, Screen.height / 2f + offset.y);
+        }
+
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = new Vector2(screenPoint.x - Screen.width / 2f - rect.position.x, screenPoint.y - Screen.height / 2f - rect.position.y);
+            return true;
         }
     }
 
@@ -255,6 +302,17 @@ namespace UnityEngine
         }
     }
 
+    // Waits in unscaled time (Time), at least to the next frame.
+    public sealed class WaitForSecondsRealtime : YieldInstruction
+    {
+        internal readonly float Until;
+
+        public WaitForSecondsRealtime(float time)
+        {
+            Until = Time.time + time;
+        }
+    }
+
     public class AsyncOperation : YieldInstruction
     {
         internal string SceneName;
@@ -275,6 +333,13 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
+
+    // The editor adds the required component; the scenes that the host builds hold it.
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public RequireComponent(Type requiredComponent) { }
+    }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HideInInspector : Attribute { }
