@@ -71,6 +71,7 @@ public class MapTests : GameTest
         OpenMap(1);
         var p0 = OnCanvas(0);
         float Far(Vector2 at) => (at - (Vector3)p0).magnitude;
+        EngineHost.Frame();
         for (var last = p0; Far(last) - Far(_map.Walker.anchoredPosition) < 100 && Time.frameCount < 300; EngineHost.Frame())
         {
             last = _map.Walker.anchoredPosition;
