@@ -1,7 +1,7 @@
 // Stand-in for the DOTween package, written from the game's callers: tweens of a UI object's anchored position and
-// of a group's alpha, and sequences of tweens, callbacks and intervals, eased and looped. A tween runs on scaled
-// time each frame (a hidden object's Update), or ahead by ManualUpdate; it stops once its loops are done or its
-// target is destroyed. A tween takes its start value when it first plays.
+// of a group's alpha, and sequences of tweens, callbacks and intervals, looped. A tween runs on scaled time each
+// frame (a hidden object's Update), or ahead by ManualUpdate; it stops once its loops are done or its target is
+// destroyed. It takes its start value when it first plays.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,7 +27,6 @@ namespace DG.Tweening
         internal float Duration;        // of one loop
         internal int Loops = 1;         // -1: for ever
         internal LoopType LoopType;
-        internal Ease Ease;
         internal bool Killed;
         private int _loop;
         private float _position;        // in the current loop
@@ -61,39 +60,22 @@ namespace DG.Tweening
         }
     }
 
-    public abstract class Tweener : Tween
-    {
-        internal static Tweener To<T>(UnityEngine.Object target, Func<T> get, Action<T> set, T end, Func<T, T, float, T> lerp, float duration)
-            => DOTween.Run(new Tweener<T>(target, get, set, end, lerp) { Duration = duration });
-    }
-
-    internal sealed class Tweener<T> : Tweener
+    public sealed class Tweener : Tween
     {
         private readonly UnityEngine.Object _target;
-        private readonly Func<T> _get;
-        private readonly Action<T> _set;
-        private readonly T _end;
-        private readonly Func<T, T, float, T> _lerp;
-        private T _start;
-        private bool _started;
+        private readonly Func<Action<float>> _start;   // takes the start value, gives the setter of a fraction of the way
+        private Action<float> _set;
 
-        internal Tweener(UnityEngine.Object target, Func<T> get, Action<T> set, T end, Func<T, T, float, T> lerp)
+        internal Tweener(UnityEngine.Object target, float duration, Func<Action<float>> start)
         {
-            (_target, _get, _set, _end, _lerp) = (target, get, set, end, lerp);
+            (_target, Duration, _start) = (target, duration, start);
+            DOTween.Run(this);
         }
 
         internal override bool TargetAlive => _target;
 
-        internal override void Goto(float from, float to, bool fresh)
-        {
-            if (!_started)
-            {
-                _start = _get();
-                _started = true;
-            }
-            // Linear, the one ease that the game uses: the value keeps pace with the time.
-            _set(_lerp(_start, _end, Duration > 0f ? to / Duration : 1f));
-        }
+        // Linear, the one ease that the game uses: the value keeps pace with the time.
+        internal override void Goto(float from, float to, bool fresh) => (_set ??= _start())(Duration > 0f ? to / Duration : 1f);
     }
 
     public sealed class Sequence : Tween
@@ -170,11 +152,7 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween
-        {
-            t.Ease = ease;
-            return t;
-        }
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween => t;
 
         // int.MaxValue or -1 loops: for ever.
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
@@ -199,11 +177,16 @@ namespace DG.Tweening
 
     public static class DOTweenModuleUI
     {
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration) =>
-            Tweener.To(target, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue,
-                (a, b, k) => new Vector2(a.x + (b.x - a.x) * k, a.y + (b.y - a.y) * k), duration);
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration) => new Tweener(target, duration, () =>
+        {
+            Vector3 from = target.anchoredPosition;
+            return k => target.anchoredPosition = from + ((Vector3)endValue - from) * k;
+        });
 
-        public static Tweener DOFade(this CanvasGroup target, float endValue, float duration) =>
-            Tweener.To(target, () => target.alpha, v => target.alpha = v, endValue, (a, b, k) => a + (b - a) * k, duration);
+        public static Tweener DOFade(this CanvasGroup target, float endValue, float duration) => new Tweener(target, duration, () =>
+        {
+            var from = target.alpha;
+            return k => target.alpha = from + (endValue - from) * k;
+        });
     }
 }

@@ -7,13 +7,14 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json;
 
 namespace UnityEngine
 {
     internal static class Prefab
     {
-        private static readonly List<(object Target, System.Reflection.FieldInfo Field, string Path)> Links = new List<(object, System.Reflection.FieldInfo, string)>();
+        private static readonly List<(object Target, FieldInfo Field, string Path)> Links = new List<(object, FieldInfo, string)>();
 
         internal static GameObject Read(string json)
         {
