@@ -252,7 +252,13 @@ namespace UnityEngine
     // The opacity of a UI group: it is kept, nothing is drawn.
     public class CanvasGroup : Behaviour
     {
-        public float alpha { get; set; } = 1f;
+        [SerializeField] private float m_Alpha = 1f;
+
+        public float alpha
+        {
+            get => m_Alpha;
+            set => m_Alpha = value;
+        }
     }
 
     // Nothing is drawn. The camera is orthographic, 5 units from its centre to the top of the screen (the engine's
