@@ -27,9 +27,14 @@ string profile = words[0], target = words.Count > 1 ? words[1] : "MapScene";
 
 var level = new ExampleLevel();
 var equipment = new ExampleEquipment();
+var map = new ExampleMap();
 EngineHost.Scenes["MainMenu"] = () => new GameObject("EventSystem").AddComponent<EventSystem>();
 EngineHost.Scenes["LoadingScene"] = () => new GameObject("Loading").AddComponent<CLoadingSceneController>();
-EngineHost.Scenes["MapScene"] = equipment.BuildMap;
+EngineHost.Scenes["MapScene"] = () =>
+{
+    map.Build();
+    equipment.BuildMap();
+};
 EngineHost.Scenes["EquipmentScene"] = equipment.Build;
 if (target != "MapScene" && target != "EquipmentScene")
 {
@@ -89,6 +94,8 @@ if (arrived && target == "EquipmentScene")
 if (arrived && EngineHost.ActiveSceneName == "MapScene")
 {
     Console.WriteLine($"map: equipment button shown: {equipment.MapButton.activeSelf}, hint shown: {equipment.MapHint.activeSelf}");
+    EngineHost.Frame(180);
+    Console.WriteLine($"[frame {Time.frameCount}] map road: {map.Drawn("RoadPoint").Length} dots, {map.Drawn("RoadDash").Length} dashes; walker at {map.Walker.anchoredPosition.x:0},{map.Walker.anchoredPosition.y:0}");
 }
 EngineHost.Quit();
 return arrived ? 0 : 1;

@@ -42,11 +42,12 @@ namespace UnityEngine
             return copy;
         }
 
-        // The rotation is not kept (Transform).
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
             var copy = Instantiate(original, parent);
-            (copy as GameObject ?? ((Component)(Object)copy).gameObject).transform.position = position;
+            var transform = (copy as GameObject ?? ((Component)(Object)copy).gameObject).transform;
+            transform.position = position;
+            transform.rotation = rotation;
             return copy;
         }
 
@@ -78,6 +79,18 @@ namespace UnityEngine
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+
+        public T GetComponentInParent<T>()
+        {
+            for (var t = transform; t != null; t = t.parent)
+            {
+                if (t.GetComponent<T>() is T found)
+                {
+                    return found;
+                }
+            }
+            return default;
+        }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
     }
@@ -204,7 +217,7 @@ namespace UnityEngine
             new[] { this }.Concat(transform.Children.SelectMany(child => child.gameObject.Subtree()));
     }
 
-    // Position and scale; rotation is not kept, so up is always the world's up.
+    // Position and scale; rotation is only stored, not applied, so up is always the world's up.
     public class Transform : Component
     {
         internal readonly List<Transform> Children = new List<Transform>();
@@ -212,6 +225,8 @@ namespace UnityEngine
         public Transform parent { get; private set; }
 
         public Vector3 localPosition;
+
+        public Quaternion rotation;
 
         public Vector3 localScale = Vector3.one;
 

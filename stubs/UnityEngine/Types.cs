@@ -174,7 +174,7 @@ namespace UnityEngine
         public void Play() => isPlaying = true;
     }
 
-    // Rotation is not kept (Transform): a rotation is only stored.
+    // Rotation is not kept (Transform): a rotation is only stored, as its Euler angles.
     public struct Quaternion
     {
         public float x, y, z;
@@ -240,6 +240,20 @@ namespace UnityEngine
 
     public class Canvas : Behaviour
     {
+        // The outermost canvas above it (itself when it is not nested).
+        public Canvas rootCanvas
+        {
+            get
+            {
+                var root = this;
+                for (var t = transform.parent; t != null; t = t.parent)
+                {
+                    root = t.GetComponent<Canvas>() ?? root;
+                }
+                return root;
+            }
+        }
+
         [SerializeField] private Camera m_Camera;
         [SerializeField] private float m_ScaleFactor = 1f;
 
@@ -250,6 +264,41 @@ namespace UnityEngine
         {
             get => m_Camera;
             set => m_Camera = value;
+        }
+    }
+
+    // The opacity of a UI group: it is kept, nothing is drawn.
+    public class CanvasGroup : Behaviour
+    {
+        [SerializeField] private float m_Alpha = 1f;
+
+        public float alpha
+        {
+            get => m_Alpha;
+            set => m_Alpha = value;
+        }
+    }
+
+    // Nothing is drawn. The camera is orthographic, 5 units from its centre to the top of the screen (the engine's
+    // default); a canvas covers the screen, its centre at the screen's centre, one unit a pixel.
+    public static class RectTransformUtility
+    {
+        private const float CameraSize = 5f;
+
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
+        {
+            if (cam == null)
+            {
+                return worldPoint;
+            }
+            var offset = (worldPoint - cam.transform.position) * (Screen.height / (2f * CameraSize));
+            return new Vector2(Screen.width / 2f + offset.x, Screen.height / 2f + offset.y);
+        }
+
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = new Vector2(screenPoint.x - Screen.width / 2f - rect.position.x, screenPoint.y - Screen.height / 2f - rect.position.y);
+            return true;
         }
     }
 
@@ -274,6 +323,17 @@ namespace UnityEngine
         public WaitForSeconds(float seconds)
         {
             Until = Time.time + seconds;
+        }
+    }
+
+    // Waits in unscaled time (Time), at least to the next frame.
+    public sealed class WaitForSecondsRealtime : YieldInstruction
+    {
+        internal readonly float Until;
+
+        public WaitForSecondsRealtime(float time)
+        {
+            Until = Time.time + time;
         }
     }
 
