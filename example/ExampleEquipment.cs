@@ -135,10 +135,5 @@ public class ExampleEquipment
         return go;
     }
 
-    public static GameObject UI(GameObject parent, string name)
-    {
-        var child = new GameObject(name, typeof(RectTransform));
-        child.transform.SetParent(parent.transform, false);
-        return child;
-    }
+    public static GameObject UI(GameObject parent, string name) => ExampleLevel.Child(parent, name, typeof(RectTransform));
 }

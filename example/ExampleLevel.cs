@@ -118,9 +118,10 @@ public class ExampleLevel
         return worker;
     }
 
-    public static GameObject Child(GameObject parent, string name)
+    // A child object; a UI one is made with typeof(RectTransform).
+    public static GameObject Child(GameObject parent, string name, params System.Type[] components)
     {
-        var child = new GameObject(name);
+        var child = new GameObject(name, components);
         child.transform.SetParent(parent.transform, false);
         return child;
     }

@@ -43,8 +43,7 @@ public class ExampleMap
     // A marker on the canvas with the corners that it goes through.
     private static GameObject Marker(GameObject canvas, string name, params int[] corners)
     {
-        var marker = new GameObject(name, typeof(RectTransform), typeof(PointsList));
-        marker.transform.SetParent(canvas.transform, false);
+        var marker = ExampleLevel.Child(canvas, name, typeof(RectTransform), typeof(PointsList));
         foreach (var corner in corners)
         {
             marker.GetComponent<PointsList>().Points.Add(Corners[corner]);

@@ -143,8 +143,7 @@ public class MapTests : GameTest
 
     private static Text Line(CreditsPanel credits, float height)
     {
-        var line = new GameObject("Line", typeof(RectTransform));
-        line.transform.SetParent(credits.transform, false);
+        var line = ExampleLevel.Child(credits.gameObject, "Line", typeof(RectTransform));
         ((RectTransform)line.transform).sizeDelta = new Vector2(0, height);
         return line.AddComponent<Text>();
     }
