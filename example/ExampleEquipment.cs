@@ -54,7 +54,7 @@ public class ExampleEquipment
         new GameObject("EventSystem").AddComponent<EventSystem>();
         var map = new GameObject("MapCanvas", typeof(RectTransform), typeof(Canvas));
         MapButton = UI(map, "EquipmentButton");
-        MapButton.AddComponent<Button>();
+        MapButton.AddComponent<Button>().onClick.AddListener(() => GameController.Instance.GetSceneManager().MoveToScene("EquipmentScene", false));
         MapHint = UI(map, "EquipmentHint");
         MapHint.SetActive(false);
         var tutor = map.AddComponent<EquipmentTutorMap>();

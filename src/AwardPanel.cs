@@ -27,7 +27,7 @@ public class AwardPanel : MonoBehaviour
         }
         Debug.Log(info.Name);
         Debug.Log(info.OnlyCE);
-        // OnlyCE awards hide the panel, but Show will turn it back on.
+        // OnlyCE awards hide the panel, and the awards controller does not show them.
         if (info.OnlyCE)
             gameObject.SetActive(false);
 

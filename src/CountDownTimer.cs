@@ -14,7 +14,6 @@ public class CountDownTimer : MonoBehaviour
     {
         _timeLeft = time;
         _isRunning = true;
-        _isPaused = false;
     }
 
     public void Pause()

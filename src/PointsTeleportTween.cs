@@ -41,6 +41,8 @@ public class PointsTeleportTween : MonoBehaviour
             // Each point costs 2 × fade + cooldown; defaults give 7 s per point.
             movementSequence.AppendInterval(TeleportCooldown);
             movementSequence.Append(TargetGroup.DOFade(0, TeleportFadeDuration));
+            // At its point at the end too, so that played backwards (Yoyo) each point fades in at its own place.
+            movementSequence.AppendCallback(() => _rect.anchoredPosition = anchoredPos);
         }
 
         // The loop type is set in the inspector; Yoyo plays the points back in reverse.

@@ -134,13 +134,8 @@ public class QuickQuestBubble : MonoBehaviour
         ResourceList currentResourceList = questToShow.requiredResources;        
         ClearLines();        
 
-        // With no required resources the method stops here, so the reward row stays hidden as
-        // well.
-        if (currentResourceList.Count == 0)
-            return;
-
         int index = 0;
-        NeedRow.SetActive(true);
+        NeedRow.SetActive(currentResourceList.Count > 0);
         foreach (var item in currentResourceList)
         {
             // Cost entries turn red when the player has too little; a list with more entries than

@@ -192,11 +192,12 @@ public class EquipmentTests : LevelTest
     }
 
     [Fact]
-    public void TheMapShowsTheEquipmentButtonOnlyOnceEquipmentIsCollectedAndItsHintOnce()
+    public void TheMapShowsTheEquipmentButtonThatOpensTheEquipmentSceneOnlyOnceEquipmentIsCollectedAndItsHintOnce()
     {
         StartGame();
         Profiles.CreateProfile("Ann");
         EngineHost.Scenes["MapScene"] = E.BuildMap;
+        EngineHost.Scenes["EquipmentScene"] = () => new GameObject("Equipment");
         for (int i = 0; i < 3; i++)
         {
             if (i == 1)
@@ -207,6 +208,8 @@ public class EquipmentTests : LevelTest
             EngineHost.Frame(2);
             Assert.Equal((i > 0, i == 1), (E.MapButton.activeSelf, E.MapHint.activeSelf));
         }
+        E.MapButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.True(EngineHost.RunUntil(() => EngineHost.ActiveSceneName == "EquipmentScene"));
     }
 }
 

@@ -84,14 +84,14 @@ public class MapTests : GameTest
     }
 
     [Theory]
-    [InlineData(LoopType.Restart, 3)]
-    [InlineData(LoopType.Yoyo, 4)]
-    public void TheGhostFadesInAtEachPointWaitsFadesOutAndJumpsOnLoopingByItsLoopType(LoopType loop, int afterLoop)
+    [InlineData(LoopType.Restart, 3, 4)]
+    [InlineData(LoopType.Yoyo, 4, 3)]
+    public void TheGhostFadesInAtEachPointWaitsFadesOutAndJumpsOnLoopingByItsLoopType(LoopType loop, int afterLoop, int next)
     {
         OpenMap(1);
         _map.Ghost.GetComponent<PointsTeleportTween>().LoopType = loop;
         var group = _map.Ghost.GetComponent<CanvasGroup>();
-        foreach (var (frames, corner, alpha) in new[] { (31, 3, 0.5f), (150, 3, 1f), (210, 3, 0.5f), (60, 4, 0.5f), (420, afterLoop, 0.5f) })
+        foreach (var (frames, corner, alpha) in new[] { (31, 3, 0.5f), (150, 3, 1f), (210, 3, 0.5f), (60, 4, 0.5f), (420, afterLoop, 0.5f), (420, next, 0.5f) })
         {
             EngineHost.Frame(frames);
             Near(OnCanvas(corner), _map.Ghost.anchoredPosition, 0.01f);
@@ -100,12 +100,14 @@ public class MapTests : GameTest
     }
 
     [Fact]
-    public void AnAwardCompletedForTheFirstTimeFadesInOnTheAwardPanelAndOutAgain()
+    public void AwardsCompletedForTheFirstTimeFadeInOnTheAwardPanelAndOutOneAfterTheOther()
     {
         StartGame();
         Profiles.CreateProfile("p");
         var panel = GameController.Instance.GetComponentInChildren<AwardPanel>(true);
-        GameController.Instance.GetAwardsController().SetAwardCompleted(AwardType.ALL_BONUSES);
+        var awards = GameController.Instance.GetAwardsController();
+        awards.SetAwardCompleted(AwardType.ALL_BONUSES);
+        awards.SetAwardCompleted(AwardType.COLLECT_ALL_EQIPMENT);
         EngineHost.Frame(30);
         Assert.Equal(("award_all_bonuses", "New award!", "All bonuses", "Take every bonus"),
             (panel.AwardImage.sprite.name, panel.TitleAchivment.text, panel.AwardTitle.text, panel.AwardDescription.text));
@@ -115,9 +117,14 @@ public class MapTests : GameTest
             Assert.True(panel.gameObject.activeSelf);
             Assert.Equal(alpha, panel.CanvasGroup.alpha, 1);
         }
+        // Then the second award, for its full time; one seen already, or with no entry, is not shown.
         EngineHost.Frame(60);
+        Assert.Equal("All equipment", panel.AwardTitle.text);
+        Assert.Equal(0.5f, panel.CanvasGroup.alpha, 1);
+        EngineHost.Frame(300);
         Assert.False(panel.gameObject.activeSelf);
-        GameController.Instance.GetAwardsController().SetAwardCompleted(AwardType.ALL_BONUSES);
+        awards.SetAwardCompleted(AwardType.ALL_BONUSES);
+        awards.SetAwardCompleted(AwardType.WOOD_X);
         EngineHost.Frame();
         Assert.False(panel.gameObject.activeSelf);
     }

@@ -55,7 +55,7 @@ public class QuestTests : LevelTest
             quests = Set(ui.AddComponent<QuickQuestController>(), ("weatherIndicator", sign), ("quickQuestBubble", bubble), ("quests", new List<QuestData>
             {
                 new QuestData { questGiverSprite = L.Mana, requiredResources = new ResourceList { [L.Wood] = 3 }, rewardResources = new ResourceList { [L.Gold] = 2 }, IsRepeatable = true },
-                new QuestData { questGiverSprite = L.Food, requiredResources = new ResourceList(), rewardResources = new ResourceList() }
+                new QuestData { questGiverSprite = L.Food, requiredResources = new ResourceList(), rewardResources = new ResourceList { [L.Mana] = 3 } }
             }));
             bubble.CompleteButton.onClick.AddListener(quests.QuestButtonActivate);
             ui.GetComponent<WeatherController>().OnWeatherEnded.AddListener(() => weathersEnded++);
@@ -77,8 +77,12 @@ public class QuestTests : LevelTest
         Assert.Equal("wood 3 gold 2 True True", Shown());
         bubble.CompleteButton.onClick.Invoke();
         Assert.Equal((0, 2, 1), (Held(L.Wood), Held(L.Gold), weathersEnded));
-        var givers = new int[3].Select(_ => { quests.StartNewQuest(); return Level.GetComponent<Image>().sprite.name; });
-        Assert.Equal("food mana mana", string.Join(" ", givers));
+        // A free quest: no cost row, its reward row.
+        quests.StartNewQuest();
+        Assert.Equal((false, true, "food"), (bubble.NeedRow.activeSelf, bubble.IncomeRow.activeSelf, Level.GetComponent<Image>().sprite.name));
+        Assert.EndsWith("mana 3 True True", Shown());
+        var givers = new int[2].Select(_ => { quests.StartNewQuest(); return Level.GetComponent<Image>().sprite.name; });
+        Assert.Equal("mana mana", string.Join(" ", givers));
         SetField(quests, "quests", new List<QuestData>());
         quests.StartNewQuest();
         Assert.Equal((false, 2), (quests.isQuestActive, weathersEnded));
@@ -96,18 +100,19 @@ public class QuestTests : LevelTest
             var go = castle.gameObject;
             go.AddComponent<Animator>();
             var quest = Set(go.AddComponent<MarysCastleQuest>(), ("mary", go.AddComponent<MaryRunAndCast>()),
-                ("timer", Child(go, "Timer").AddComponent<CountDownTimer>()), ("timeToCycle", 2f), ("animationTime", 0.5f));
+                ("timer", Child(go, "Timer").AddComponent<CountDownTimer>()), ("timeToCycle", 2f), ("animationTime", 1.5f));
             quest.OnFirstAblilityActivated.AddListener(() => fired.Add(1));
             quest.OnSecondAblilityActivated.AddListener(() => fired.Add(2));
         });
         bool Cast() => AnimatorState(castle.GetComponent<Animator>()) == "run_and_cast";
+        Assert.True(RunUntil(Cast, 130) && fired.Count == 0);
+        // The worker arrives during the cast, so the timer restarts while the castle is worked (2 s) and waits for it.
         Click(castle.gameObject);
-        Frame(170);
-        Assert.False(Cast());
-        Assert.True(RunUntil(Cast, 80) && fired.Count == 0);
-        Frame(31);
+        Frame(91);
         Assert.Equal(new[] { 1 }, fired);
-        Frame(150);
+        Frame(250);
+        Assert.Equal(new[] { 1 }, fired);
+        Frame(50);
         Assert.Equal(new[] { 1, 2 }, fired);
         castle.CurrentStateData.Transition.AddProgress(2);
         Assert.False(castle.transform.Find("Timer").gameObject.activeSelf);

@@ -11,6 +11,8 @@ namespace game
     {
         private const float AwardShowTime = 3f;
 
+        private bool _showing;
+
         /// <summary>
         /// An award completed for the first time is shown on the GameController's award panel.
         /// </summary>
@@ -23,13 +25,25 @@ namespace game
             GameController.Instance.GetProfileManager().SetAwardCompleted(type);
         }
 
+        // Awards completed together are shown one after the other; one that the panel refuses (no entry, or OnlyCE)
+        // is not shown.
         private IEnumerator ShowAward(AwardInfo info)
         {
+            while (_showing)
+            {
+                yield return null;
+            }
             var panel = GameController.Instance.GetComponentInChildren<AwardPanel>(true);
             panel.SetAward(info);
+            if (info == null || info.OnlyCE)
+            {
+                yield break;
+            }
+            _showing = true;
             yield return panel.Show();
             yield return new WaitForSecondsRealtime(AwardShowTime);
             yield return panel.Hide();
+            _showing = false;
         }
 
         public AwardInfo GetAwardInfo(AwardType type)
