@@ -60,7 +60,7 @@ public class CreditsPanel : MonoBehaviour
     bool IsFullName(string str)
     {
         var spaceIndex = str.IndexOf(' ');
-        if (spaceIndex < 0)
+        if (spaceIndex < 0 || spaceIndex == str.Length - 1)
             return false;
 
         var name = str[spaceIndex + 1];

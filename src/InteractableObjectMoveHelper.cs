@@ -33,10 +33,8 @@ public class InteractableObjectMoveHelper : MonoBehaviour
         // Distance counts only x and y because z is derived from y; for example 3 across and 4 up
         // with speed 2 takes 2.5 seconds.
         float mag = ((Vector2)delta).magnitude;
-        // A zero-length move returns here and leaves interaction disabled and DangerWeight at 0.
-        if (mag <= float.Epsilon) yield break;
-
-        float theoreticalMoveTime = mag / MoveSpeed;
+        // A zero-length move takes no time: it arrives at once and turns interaction back on.
+        float theoreticalMoveTime = mag <= float.Epsilon ? 0 : mag / MoveSpeed;
         Vector3 startPos = transform.position;
         while (timeSpent < theoreticalMoveTime)
         {

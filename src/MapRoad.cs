@@ -140,7 +140,8 @@ public class MapRoad : MonoBehaviour
                 // No dashed segment after the last reached level.
                 if (lastIndex != i + 1)
                     CreateDottePoint(buttons[i % 45], buttons[i % 45 + 1]);
-                prevPoint = buttons[i % 45 + 1];
+                // The last button has no next one: the road goes on from itself.
+                prevPoint = buttons[Math.Min(i % 45 + 1, buttons.Count - 1)];
             }
         }
 

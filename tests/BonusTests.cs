@@ -45,7 +45,7 @@ public class BonusTests : LevelTest
             }
         });
         Assert.Equal(new[] { 9f, 11, 5, 9, 12.5f, 10 }, new[] { WorkTime(o["field"], "cooldown"), WorkTime(o["altar"], "cast_duration"), WorkTime(o["chest"], "open"), WorkTime(o["workshop"], "workshop"), WorkTime(o["book"], "buff"), WorkTime(o["field"], "open") });
-        Assert.Equal(new[] { 9f, 6, 6, 22, 70 }, new[] { o["mill"].GetComponent<YankeeBuilding>().WorkCycleLength, o["tower"].GetComponent<TowerWeapon>().AttackRadius, o["tent"].GetComponent<MilitaryTent>().AttackRadius, negative.CycleLength, L.Timer.GoldTime });
+        Assert.Equal(new[] { 9f, 6, 6, 18, 70 }, new[] { o["mill"].GetComponent<YankeeBuilding>().WorkCycleLength, o["tower"].GetComponent<TowerWeapon>().AttackRadius, o["tent"].GetComponent<MilitaryTent>().AttackRadius, negative.CycleLength, L.Timer.GoldTime });
         Assert.Equal(new[] { 10, 30, 30, 30 }, Price(o["boiler_of_growth"], "activate"));
         Assert.Equal(new[] { 20, 30, 30, 20 }, Price(o["trap"], "free"));
         Assert.Equal(new[] { 30, 30, 30, 20 }, Price(o["altar"], "activate"));
@@ -102,6 +102,7 @@ public class BonusTests : LevelTest
             spawn.transform.position = L.Yard.transform.position;
             spawn.EnemyPrefab = EngineHost.Asset(() => Enemy<Wolf>(L.Door).gameObject);
             spawn.EnemyPrefab.GetComponent<Wolf>().Config.SetTargetPrice = new ResourceList(25, 5, 0, 0);
+            UnityEngine.Object.Instantiate(spawn);
         });
         Assert.Equal(new[] { 5f, 5, 20 }, new[] { WorkTime(anvil, "forge"), WorkTime(rock, "break"), silence.CycleLength });
         Assert.Equal(new[] { 30, 30, 30, 30 }, Price(button, "activate"));

@@ -245,6 +245,17 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
+    public void TwoWorkersArrivingForOneStateWorkItOnceAndAreBothLetGo()
+    {
+        StartLevel(() => AddWorker<Worker>("Second", E_PEOPLE_TYPE.E_HUMAN));
+        var second = (Worker)L.Units.GetWorkers()[1];
+        L.Tree.OnWorkerArrived(Worker);
+        L.Tree.OnWorkerArrived(second);
+        Assert.True(EngineHost.RunUntil(() => Worker.IsFree && second.IsFree));
+        Assert.Equal(("stump", 5), (L.Tree.CurrentStateData.StateName, Held(L.Wood)));
+    }
+
+    [Fact]
     public void AnObjectBehindADangerIsRefusedAndTheDangerRaisesTheAlarm()
     {
         StartLevel(() => ExampleLevel.AddObject("Stone", "stone", L.Crossing, -1, new StateData { RequiredWorkers = { new RequiredWorker() } }).DangerWeight = 1);

@@ -53,6 +53,22 @@ public class MapTests : GameTest
     }
 
     [Fact]
+    public void TheRoadEndsAtTheLastButtonThoughItsLevelIsFollowedByADashedStretch()
+    {
+        OpenMap(6);
+        EngineHost.Frame();
+        EngineHost.Scenes["MapScene"] = () =>
+        {
+            _map.Build();
+            _map.Road.pointDotte.Add(5);
+        };
+        Scenes.MoveToScene("MapScene", true);
+        EngineHost.Frame(2);
+        Assert.Equal((16, 5), (_map.Drawn("RoadPoint").Length, _map.Drawn("RoadDash").Length));
+        Assert.DoesNotContain(EngineHost.Log, line => line.StartsWith("Exception: "));
+    }
+
+    [Fact]
     public void ShowToPointDotsThePathUpToTheClosestPointAndClearRoadPointsTakesAllAway()
     {
         OpenMap(1);

@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using game;
+using UnityEngine;
 using Xunit;
 
 public class ProfileTests : GameTest
@@ -52,6 +55,23 @@ public class ProfileTests : GameTest
         Assert.False(Profiles.CheckProfile("Bob"));
         Assert.Equal(READ_PROFILE_RESULT.FILE_NOT_FOUND, Profiles.LoadProfile("Bob"));
         Assert.Equal("Cid", Profiles.CurrentProfileName);
+
+        File.WriteAllText(FileOf("Cid"), "not a profile");
+        Assert.Equal(READ_PROFILE_RESULT.FILE_NOT_FOUND, Profiles.LoadProfile("Cid"));
+        Assert.True(Profiles.SaveCurrentProfile());
+
+        using (var file = File.Create(FileOf("Bob")))
+        {
+            new BinaryFormatter().Serialize(file, new List<int>());
+        }
+        Assert.Equal(READ_PROFILE_RESULT.FILE_NOT_FOUND, Profiles.LoadProfile("Bob"));
+        Assert.Contains(EngineHost.Log, line => line.Contains("'System.Collections.Generic.List`1[[System.Int32") && line.Contains("is not a part of a profile"));
+
+        EngineHost.Quit();
+        File.WriteAllText(Path.Combine(DataDir, "common.dat"), "not common data");
+        StartGame();
+        Assert.Empty(Profiles.CommonGameData.ProfileNames);
+        Assert.True(Profiles.CreateProfile("Dan"));
     }
 
     [Fact]

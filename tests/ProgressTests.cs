@@ -96,6 +96,8 @@ public class ProgressTests : GameTest
         Profiles.DisActiveBonus((BonusTypes)0);
         Assert.False(Profiles.IsBonusActive((BonusTypes)0));
         Assert.Equal(1, Profiles.BonusLevel);
+        Profiles.ActivateBonus((BonusTypes)0);
+        Assert.Equal((true, 1), (Profiles.IsBonusActive((BonusTypes)0), Profiles.BonusLevel));
 
         ScoreOnLevel(1, 2000000);
         foreach (var bonus in Enumerable.Range(1, 7))

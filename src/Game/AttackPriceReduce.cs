@@ -11,11 +11,12 @@ namespace game
 			if (Profile.isEquipmentActive(EquipmentBonuses.ATTACK_PRICE_REDUCE))
 			{
 				// Only spawners whose enemy needs a hero worker are affected. The change is made
-				// on the prefab's config, not on a spawned instance.
+				// on the prefab's config, not on a spawned instance, once for a prefab that
+				// several spawners share.
 				var spawnerList = Object.FindObjectsOfType<EnemySpawnPoint>().Where
 				(
 					point => point.EnemyPrefab.GetComponent<CEnemy>().RequiredWorkerType == E_PEOPLE_TYPE.E_HERO
-				);
+				).GroupBy(point => point.EnemyPrefab).Select(group => group.First());
 				foreach (var enemy in spawnerList)
 				{
 					CEnemy SetPrefab = enemy.EnemyPrefab.GetComponent<CEnemy>();

@@ -88,9 +88,8 @@ namespace game
 			{
 				foreach(var spellcycles in GameObject.FindGameObjectsWithTag("NegativeEffect").ToList())
 				{
-					// Multiplies the cycle by 1.1, which lengthens negative-effect cycles: 20
-					// becomes 22.
-					spellcycles.GetComponent<SpellCycle>().CycleLength *= 1.1f;
+					// Shortens negative-effect cycles by a tenth: 20 becomes 18.
+					spellcycles.GetComponent<SpellCycle>().CycleLength *= 0.9f;
 				}
 			}
 			if(Profile.IsBonusActive(BonusTypes.FIELDS_COOLDOWN_DOWN))

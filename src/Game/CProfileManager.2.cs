@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.Events;
@@ -134,7 +135,7 @@ namespace game
             try
             {
                 using FileStream file = File.Open(savePath, FileMode.Open);
-                BinaryFormatter bf = new BinaryFormatter();
+                BinaryFormatter bf = new BinaryFormatter { Binder = new ProfileBinder() };
                 _ = (PlayerProfileData) bf.Deserialize(file);
             }
             catch (Exception e)
@@ -165,8 +166,8 @@ namespace game
 
             try
             {
-                BinaryFormatter bf = new BinaryFormatter();
-                FileStream file = File.Open(savePath, FileMode.Open);
+                BinaryFormatter bf = new BinaryFormatter { Binder = new ProfileBinder() };
+                using FileStream file = File.Open(savePath, FileMode.Open);
                 CurrentProfile = (PlayerProfileData)bf.Deserialize(file);
                 file.Close();
                 file.Dispose();
@@ -263,11 +264,19 @@ namespace game
                 return;
             }
 
-            BinaryFormatter bf = new BinaryFormatter();
+            BinaryFormatter bf = new BinaryFormatter { Binder = new ProfileBinder() };
 
-            FileStream file = File.Open(savePath, FileMode.Open);
-            CommonGameData = (CommonGameData)bf.Deserialize(file);
-            file.Close();
+            try
+            {
+                using FileStream file = File.Open(savePath, FileMode.Open);
+                CommonGameData = (CommonGameData)bf.Deserialize(file);
+                file.Close();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError($"Error occured: {e}, while trying to load common data.");
+                CommonGameData = new CommonGameData();
+            }
         }
 
         public void SetDifficulty(DIFFICULTY_NAMES difficulty)
@@ -286,8 +295,10 @@ namespace game
 
         public void ActivateBonus(BonusTypes type)
         {
-            if (_currentProfile.Current.Bonuses.ContainsKey((int)type) && _currentProfile.Current.Bonuses[(int)type] == 1)
+            if (_currentProfile.Current.Bonuses.ContainsKey((int)type))
             {
+                // A bonus switched off and on again was counted when it was first chosen.
+                _currentProfile.Current.Bonuses[(int)type] = 1;
                 return;
             }
             _currentProfile.Current.Bonuses[(int)type] = 1;
@@ -632,6 +643,31 @@ namespace game
         public int GetHashCode(int i)
         {
             return i;
+        }
+    }
+
+    // Reads back only the types that the profile files hold, so a file can't make the formatter create any other.
+    class ProfileBinder : SerializationBinder
+    {
+        private static readonly Type[] ProfileTypes =
+        {
+            typeof(CommonGameData), typeof(List<string>), typeof(PlayerProfileData), typeof(ProfileData), typeof(DIFFICULTY_NAMES),
+            typeof(LevelStatistics), typeof(RepeatItemLevel), typeof(IntEqualityComparer),
+            // The comparer that a dictionary with string keys is saved with.
+            EqualityComparer<int>.Default.GetType().GetGenericTypeDefinition().MakeGenericType(typeof(string)),
+            typeof(IntToIntDict), typeof(StringToIntDict), typeof(StringToStringDict), typeof(IntToLevelStatisticsDict), typeof(IntToRepeatItemLevel),
+            typeof(KeyValuePair<int, int>), typeof(KeyValuePair<string, int>), typeof(KeyValuePair<string, string>),
+            typeof(KeyValuePair<int, LevelStatistics>), typeof(KeyValuePair<int, RepeatItemLevel>)
+        };
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            var type = Type.GetType($"{typeName}, {assemblyName}");
+            if (!ProfileTypes.Contains(type))
+            {
+                throw new SerializationException($"'{typeName}' is not a part of a profile.");
+            }
+            return type;
         }
     }
 }

@@ -109,7 +109,11 @@ namespace Interactable
             }
             
             ResetMe();
-            OnNewCurrentState.Invoke(BuildStateEventInfo());
+            // ResetMe's Start has already announced an autostart state.
+            if (CurrentStateData == null || !CurrentStateData.IsAutostart())
+            {
+                OnNewCurrentState.Invoke(BuildStateEventInfo());
+            }
         }
 
         public void SetCycleIndex(int index)
@@ -364,7 +368,7 @@ namespace Interactable
 
         public void AddNormalizedProgress(float progress)
         {
-            if (Progress.Equals(0f))
+            if (Progress.Equals(0f) && _progressReseted == false)
             {
                 _controller.OnStateTransitionStarted.Invoke(this);
                 State.Interaction.StartInteraction?.Invoke();

@@ -249,6 +249,8 @@ namespace Interactable
         {
             // Holds the transition as it was when work began; the state may change later.
             var transition = Self.CurrentStateData.Transition;
+            // A second worker's arrival restarts the loop; the finish handler is kept once.
+            transition.OnTransitionFinished.RemoveListener(OnStateTransitionFinished);
             transition.OnTransitionFinished.AddListener(OnStateTransitionFinished);
 
             do
