@@ -180,7 +180,7 @@ public class QuestTests : LevelTest
             AddStateBehaviour(go.AddComponent<Animator>(), "idle", new RandomNextAnimation { probabilities = { 0, 2, 0 } });
             Child(go, "bg_3d").SetActive(false);
             go.AddComponent<BG>();
-            Set(go.AddComponent<\u0421utSceneKostyl>(), ("_particleSystem", go.AddComponent<ParticleSystem>()));
+            Set(go.AddComponent<CutSceneKostyl>(), ("_particleSystem", go.AddComponent<ParticleSystem>()));
         });
         Frame();
         Assert.True(go.GetComponent<ParticleSystem>().isPlaying && go.transform.Find("bg_3d").gameObject.activeSelf);

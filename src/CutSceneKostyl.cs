@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Starts the particle system on Awake, regardless of its own play-on-awake setting.
 /// </summary>
-public class СutSceneKostyl : MonoBehaviour
+public class CutSceneKostyl : MonoBehaviour
 {
     [SerializeField] private ParticleSystem _particleSystem;
 
