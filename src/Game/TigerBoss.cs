@@ -86,12 +86,12 @@ namespace game
 		{
 			CharacterController.StopMoving();
 			var gc = GameController.Instance;
-			var lс = CLevelController.Instance;
+			var lc = CLevelController.Instance;
 
 			gc.GetSoundManager().PlayOneShotSound(Config.DefeatSound);
 			// Removed from active enemies and reported defeated before the retreat starts.
-			lс.GetUnitController().RemoveActiveEnemy(this);
-			lс.OnEnemyDefeated.Invoke(this);
+			lc.GetUnitController().RemoveActiveEnemy(this);
+			lc.OnEnemyDefeated.Invoke(this);
 			ApplyCollectableAward();
 
 			Config.OnDeathAnimationStarted.Invoke();
