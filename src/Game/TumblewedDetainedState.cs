@@ -14,37 +14,26 @@ namespace game
 
         private GameObject _particle;
 
-        public TumblewedDetainedState(Tumbleweed goblin, IWorker hero, GameObject particle)
+        public TumblewedDetainedState(Tumbleweed tumbleweed, IWorker hero, GameObject particle)
         {
-            _tumbleweed = goblin;
+            _tumbleweed = tumbleweed;
             _hero = hero;
             _particle = particle;
         }
 
         public override IEnumerator Tick()
         {
-            IEnemy enemy;
-            if (_tumbleweed != null)
-            {
-                enemy = _tumbleweed;
-            }
-            else
-            {
-                enemy =  _tumbleweed;
-            }
-
-            enemy.CharacterController.StopMoving();
+            _tumbleweed.CharacterController.StopMoving();
             _hero.CharacterController.StopMoving();
 
             // One frame wait lets both stops take effect before the hero turns and attacks.
             yield return null;
-            _hero.CharacterController.SetDirection(enemy.CharacterController.transform.position, false);
+            _hero.CharacterController.SetDirection(_tumbleweed.CharacterController.transform.position, false);
             _hero.CharacterController.Animator.Play("attack");
 
 
             _particle.SetActive(true);
-            var time = _tumbleweed != null ?  _tumbleweed.DetentionTime : _tumbleweed.DetentionTime;
-            yield return new WaitForSeconds(time);
+            yield return new WaitForSeconds(_tumbleweed.DetentionTime);
 
             if (_tumbleweed != null)
             {
