@@ -2,7 +2,6 @@ using game;
 using Interactable;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 
 /// <summary>
 /// Offers one random unowned equipment item for this level's heroes as an extra income of the named
@@ -51,8 +50,7 @@ public class GetEquipmentForLevel : MonoBehaviour
         // The item's icon becomes a resource of amount 1 in the state's income; ChangePrice
         // removes it once the interaction starts.
         _interactableObject.StatesApi.GetStateByName(_changeStateName).Income.Resources.Add(randomEquipment.Icon, 1);
-        UnityAction action = new UnityAction(ChangePrice);
-        _interactableObject.StatesApi.GetStateByName(_changeStateName).Interaction.StartInteraction.AddListener(action);
+        _interactableObject.StatesApi.GetStateByName(_changeStateName).Interaction.StartInteraction.AddListener(ChangePrice);
 
         _saveResourse = randomEquipment.Icon;
         equipment = randomEquipment.Bonus;

@@ -18,8 +18,6 @@ public class PointsMoveTween : MonoBehaviour
     private void Start()
     {
         _points = GetComponent<PointsList>().Points;
-        List<Vector3> points = new List<Vector3>();
-        points.AddRange(_points);
         // Points go into root-canvas space, so all markers share one frame.
         _parentRect = GetComponentInParent<Canvas>().rootCanvas.GetComponent<RectTransform>();
         _rect = GetComponent<RectTransform>();
@@ -28,7 +26,7 @@ public class PointsMoveTween : MonoBehaviour
         Sequence movementSequence = DOTween.Sequence();
         bool isFirst = true;
 
-        foreach (var point in points)
+        foreach (var point in _points)
         {
             // Screen positions are taken once at Start; later camera moves aren't tracked.
             Vector2 anchoredPos = WorldToScreenLocalPos(point);

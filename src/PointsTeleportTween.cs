@@ -22,8 +22,6 @@ public class PointsTeleportTween : MonoBehaviour
     private void Start()
     {
         _points = GetComponent<PointsList>().Points;
-        List<Vector3> points = new List<Vector3>();
-        points.AddRange(_points);
 
         // Positions use the target's root canvas, not this object's.
         _parentRect = TargetGroup.GetComponentInParent<Canvas>().rootCanvas.GetComponent<RectTransform>();
@@ -32,7 +30,7 @@ public class PointsTeleportTween : MonoBehaviour
 
         Sequence movementSequence = DOTween.Sequence();
 
-        foreach (var point in points)
+        foreach (var point in _points)
         {
             Vector2 anchoredPos = WorldToScreenLocalPos(point);
             // The jump happens while the group is hidden by the previous fade-out.

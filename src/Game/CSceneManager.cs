@@ -56,8 +56,7 @@ namespace game
             var sceneName = GetActiveSceneName();
             try
             {
-                var result = Convert.ToInt32(new string(sceneName.Where(char.IsDigit).ToArray()));
-                return result;
+                return Convert.ToInt32(new string(sceneName.Where(char.IsDigit).ToArray()));
             }
             catch
             {
