@@ -17,14 +17,14 @@ namespace game
 				(
 					point => point.EnemyPrefab.GetComponent<CEnemy>().RequiredWorkerType == E_PEOPLE_TYPE.E_HERO
 				).GroupBy(point => point.EnemyPrefab).Select(group => group.First());
-				foreach (var enemy in spawnerList)
+				foreach (var spawner in spawnerList)
 				{
-					CEnemy SetPrefab = enemy.EnemyPrefab.GetComponent<CEnemy>();
+					CEnemy enemy = spawner.EnemyPrefab.GetComponent<CEnemy>();
 					// Lowers each of the four resources by 10. The loop below then clamps any
 					// negative value to 0, so a price of 5 becomes 0 and a price of 25 becomes 15.
-					SetPrefab.Config.SetTargetPrice += new ResourceList(-10, -10, -10, -10);
+					enemy.Config.SetTargetPrice += new ResourceList(-10, -10, -10, -10);
 					ResourceList rl = new ResourceList();
-					foreach (var i in SetPrefab.Config.SetTargetPrice)
+					foreach (var i in enemy.Config.SetTargetPrice)
 					{
 						rl[i.Key] = i.Value;
 						if (i.Value < 0)
@@ -32,7 +32,7 @@ namespace game
 							rl[i.Key] = 0;
 						}
 					}
-					SetPrefab.Config.SetTargetPrice = rl;
+					enemy.Config.SetTargetPrice = rl;
 				}
 			}
 		}
