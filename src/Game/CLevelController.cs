@@ -79,7 +79,7 @@ namespace game
         {
             // The freeze lasts 20 seconds plus whatever the bonuses controller adds, and it
             // applies only if one unit of the given resource can be paid.
-            var bonus = 20f + this.BonusesController.GetTimeFreezeBonus();
+            var duration = 20f + this.BonusesController.GetTimeFreezeBonus();
             var levelTimer = LevelTimer.Instance;
             
             var price = new ResourceList();
@@ -87,7 +87,7 @@ namespace game
             if (PayPrice(price))
             {
                 _gameController.GetAwardsController().AddAwardCollectableProgress(AwardCollectableType.CLOCK_X_USAGES, 1);
-                levelTimer.FreezeTimer(bonus);
+                levelTimer.FreezeTimer(duration);
                 OnSandwatchUse.Invoke();
             }
         }
