@@ -75,20 +75,20 @@ public class CharacterEquipment : MonoBehaviour
     }
 
     /// <summary>
-    /// Hero ids 1, 4 and 10 map to slots 0, 1 and 2; any other value is used directly as a list
-    /// index.
+    /// The hero, the wife and the gremlin map to slots 0, 1 and 2; any other value is used directly
+    /// as a list index.
     /// </summary>
     public void SetHero(int index)
     {
         switch (index)
         {
-            case 1:
+            case (int)game.E_PEOPLE_TYPE.E_HERO:
                 index = 0;
                 break;
-            case 4:
+            case (int)game.E_PEOPLE_TYPE.E_WIFE:
                 index = 1;
                 break;
-            case 10:
+            case (int)game.E_PEOPLE_TYPE.E_GREMLIN:
                 index = 2;
                 break;
         }
