@@ -51,7 +51,7 @@ public class MarysCastleQuest : MonoBehaviour
         timer.OnTimerComplete.AddListener(() =>
         {
             mary.RunAndCast();
-            // The lambda reads latch when the timer fires, after line 54 has already flipped it,
+            // The lambda reads latch when the timer fires, after the line below has flipped it,
             // so the first cycle passes false and fires the first ability.
             StartCoroutine(ActivateAblilty(latch));
         });
